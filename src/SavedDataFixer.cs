@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Moves saved files once from the old fixed data directory into persistentDataPath. Then it
+/// enables or dims the continue button depending on whether a tournament state is found.
+/// </summary>
+public class SavedDataFixer : MonoBehaviour
+{
+    void Start()
+    {
+        // Runs only when the data path has changed and the "filesCopied" flag is not yet set.
+        if (Application.persistentDataPath != "/data/data/com.valbevo.volleyballchampionship2014/files" &&
+            PlayerPrefs.GetString("filesCopied") != "done") {
+
+            String[] files = System.IO.Directory.GetFiles("/data/data/com.valbevo.volleyballchampionship2014/files", "*.*", System.IO.SearchOption.TopDirectoryOnly);
+            foreach (string file in files)
+            {
+                Debug.Log(file);
+                // If Move throws, for example because the target already exists, Start ends before
+                // the flag is written, so the move is tried again next launch.
+                System.IO.File.Move(file, file.Replace(
+                    "/data/data/com.valbevo.volleyballchampionship2014/files",
+                    Application.persistentDataPath));
+            }
+
+            //try load tournament state to check if everything went well
+            if (!GameControl.IsTournamentStateSaved()) //error
+            {
+                // A half-transparent color and a disabled collider show the continue button as
+                // unavailable.
+                GameObject switchObj = GameObject.Find("ContinueBtn");
+                switchObj.GetComponent<BoxCollider2D>().enabled = false;
+                Material mat = switchObj.GetComponent<Renderer>().material;
+                switchObj.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 0.5f);
+                Transform[] trans = switchObj.GetComponentsInChildren<Transform>();
+                foreach (Transform tr in trans)
+                {
+                    if (tr.gameObject.name == "ContinueBtnPressed")
+                        tr.gameObject.SetActive(false);
+                }
+            }
+            else //all ok
+            {
+                GameObject switchObj = GameObject.Find("ContinueBtn");
+                switchObj.GetComponent<BoxCollider2D>().enabled = true;
+                Material mat = switchObj.GetComponent<Renderer>().material;
+                switchObj.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 1.0f);
+                Transform[] trans = switchObj.GetComponentsInChildren<Transform>();
+                foreach (Transform tr in trans)
+                {
+                    if (tr.gameObject.name == "ContinueBtnPressed")
+                        tr.gameObject.SetActive(true);
+                }
+            }
+            // Written only after every file was moved, so a partial move is retried.
+            PlayerPrefs.SetString("filesCopied", "done");                
+        }
+    }
+}
