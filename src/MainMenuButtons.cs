@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Main menu controller. TouchLogic reports taps by button name, and the pop-ups are drawn in OnGUI

@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Linq;
-using Assets.PelbeVo.Scripts.CommonDataManagement;
-using Assets.PelbeVo.Scripts;
-using Assets.PelbeVo.Repository;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Assets.PelbeVo.Repository;
 using UnityEngine.UI;
-using Assets.PelbeVo.Scripts;
 
 /// <summary>
 /// Keeps a single instance alive across scene loads.

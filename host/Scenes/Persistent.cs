@@ -1,0 +1,43 @@
+// The objects the first scene holds and keeps across scene loads (each one's script drops its own
+// duplicate when the main menu loads again).
+using UnityEngine;
+using static Host.SceneKit;
+
+namespace Host
+{
+	public static class Persistent
+	{
+		static readonly string[] soundKeys = { "btnClick", "serwis", "gwizdek" };
+
+		/// <summary>Builds them unless a script already keeps them from an earlier scene.</summary>
+		public static void Build()
+		{
+			GameObject screen = Obj("ScreenInfo");
+			screen.AddComponent<ScreenInfo>();
+			Obj("TextManager").AddComponent<TextManager>();
+
+			GameObject sound = Obj("SoundManager");
+			SoundManager sm = sound.AddComponent<SoundManager>();
+			GameObject prefab = Prefab("AudioSourcePrefab");
+			prefab.transform.SetParent(sound.transform, false);
+			sm.audioSourcePrefab = prefab.AddComponent<AudioSource>();
+			sm.soundStorages = new SoundStorage[soundKeys.Length];
+			for (int i = 0; i < soundKeys.Length; i++)
+				sm.soundStorages[i] = new SoundStorage { key = soundKeys[i], sound = Resources.Load<AudioClip>("Sounds/" + soundKeys[i]) };
+
+			GameObject music = Obj("BackgroundMusic");
+			BackgroundMusic bm = music.AddComponent<BackgroundMusic>();
+			bm.audioSrc = Obj("MenuMusic", music.transform).AddComponent<AudioSource>();
+			bm.audioSrc.clip = Resources.Load<AudioClip>("Music/menu");
+			bm.audioSrc.loop = true;
+			bm.matchBackground = Obj("MatchMusic", music.transform).AddComponent<AudioSource>();
+			bm.matchBackground.clip = Resources.Load<AudioClip>("Music/match");
+			bm.matchBackground.loop = true;
+
+			Obj("StoreAssets").AddComponent<StoreAssets>();
+			Obj("SmartIAPListener").AddComponent<SmartIAPListener>();
+			Obj("PELLATRAManager").AddComponent<PELLATRAManager>();
+			Obj("LoadingScreen").AddComponent<LoadingScreen>();
+		}
+	}
+}

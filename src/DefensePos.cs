@@ -1,0 +1,6 @@
+public enum DefensePos
+{
+	CENTER,
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,4 @@
+public interface EventListener
+{
+	void OnEvent(EventName ev, object data);
+}

@@ -1,0 +1,8 @@
+public enum PlayerState
+{
+	NORMAL,
+	SERVING,
+	BLOCKING,
+	CHANGES_DEF_POS,
+	MOVES_TO_3M
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Stages of the tournament in the order they are played.
+/// </summary>
+public enum TournamentStage
+{
+	FirstGroupStage,
+	SecondGroupStage,
+	ThirdGroupStage,
+	Semifinals,
+	Final
+}
