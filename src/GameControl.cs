@@ -22,11 +22,41 @@ public static class GameControl
 	public static bool gameOverHasBeenShowed;
 
 	public static void ToggleSound() { throw new System.NotImplementedException(); }
-	public static void ChangeBallMaterialTo(int ball) { throw new System.NotImplementedException(); }
-	public static void ChangeBallMaterialTo(string materialName) { throw new System.NotImplementedException(); }
-	public static void CreateQuickMatch(Match match) { throw new System.NotImplementedException(); }
-	public static void ResumeQuickMatch(Match match) { throw new System.NotImplementedException(); }
-	public static Match CurrentPlayerMatchToBePlayed() { throw new System.NotImplementedException(); }
+	private static Match quickMatch;
+
+	/// <summary>
+	/// Balls 1 to 5; the material's name ends in the ball's digit.
+	/// </summary>
+	public static void ChangeBallMaterialTo(int ball)
+	{
+		ChangeBallMaterialTo("ball" + ball);
+	}
+
+	public static void ChangeBallMaterialTo(string materialName)
+	{
+		ballMaterial = Resources.Load<Material>("Materials/" + materialName);
+		ballMaterial.name = materialName;
+	}
+
+	/// <summary>
+	/// Team A is the player's, team B the computer's.
+	/// </summary>
+	public static void CreateQuickMatch(Match match)
+	{
+		quickMatch = match;
+	}
+
+	public static void ResumeQuickMatch(Match match)
+	{
+		quickMatch = match;
+	}
+
+	public static Match CurrentPlayerMatchToBePlayed()
+	{
+		if (currentGameType == GameType.QuickMatch)
+			return quickMatch;
+		throw new System.NotImplementedException();
+	}
 	public static void CreateNewRandomTournament(bool random) { throw new System.NotImplementedException(); }
 	public static TournamentStage CurrentGroupStage() { throw new System.NotImplementedException(); }
 	public static string[] AllGroupNames() { throw new System.NotImplementedException(); }
