@@ -15,11 +15,12 @@ public class TutorialScreenButton : MonoBehaviour
 
 	private void Update()
 	{
-
+		if(Input.GetMouseButtonUp(0) && GetComponent<Collider>().bounds.IntersectRay(camera.ScreenPointToRay(Input.mousePosition)))
+			Clicked();
 	}
 
 	public void Clicked()
 	{
-		
+		director.HideScreen(name);
 	}
 }

@@ -9,7 +9,13 @@ namespace Host
 	{
 		static readonly string[] soundKeys = { "btnClick", "serwis", "gwizdek" };
 
-		/// <summary>Builds them unless a script already keeps them from an earlier scene.</summary>
+		/// <summary>For the scenes after the first: builds them only when no earlier scene left them (a test or a start on another scene).</summary>
+		public static void Ensure()
+		{
+			if (Object.FindObjectOfType<TextManager>() == null) Build();
+		}
+
+		/// <summary>The first scene's copies; on a reload each script destroys its duplicate.</summary>
 		public static void Build()
 		{
 			GameObject screen = Obj("ScreenInfo");
