@@ -41,7 +41,7 @@ public class SmartIAP
 
 	static SmartIAPItem Item(string sku, string title, string description, float price)
 	{
-		return new SmartIAPItem { sku = sku, title = title + " (Volleyball Championship 2014)", description = description, currency = "USD", price = price };
+		return new SmartIAPItem { sku = sku, title = title, description = description, currency = "USD", price = price };
 	}
 
 	public static SmartIAP Instance()
