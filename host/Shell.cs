@@ -155,7 +155,8 @@ namespace Host
 			if (b == null) return "no active UI button named '" + name + "'";
 			if (!b.interactable || !b.enabled) return "button " + name + " is not interactable";
 			string before = SceneManager.GetActiveScene().name;
-			b.onClick.Invoke();
+			try { b.onClick.Invoke(); }
+			catch (Exception e) { Debug.LogException(e); }
 			Frames(4);
 			return "clicked " + name + SceneChange(before);
 		}
@@ -168,12 +169,16 @@ namespace Host
 			InputField f = go == null ? null : go.GetComponent<InputField>();
 			if (f == null) return "no active input field named '" + name + "'";
 			Action<BaseEventData> select;
-			if (SceneKit.SelectHandlers.TryGetValue(go, out select)) select(new BaseEventData { selectedObject = go });
-			f.text = text;
-			Input.FeedString(text);
-			f.onValueChanged.Invoke(text);
-			Frames(1);
-			f.onEndEdit.Invoke(f.text);
+			try
+			{
+				if (SceneKit.SelectHandlers.TryGetValue(go, out select)) select(new BaseEventData { selectedObject = go });
+				f.text = text;
+				Input.FeedString(text);
+				f.onValueChanged.Invoke(text);
+				Frames(1);
+				f.onEndEdit.Invoke(f.text);
+			}
+			catch (Exception e) { Debug.LogException(e); }
 			Frames(3);
 			return "typed into " + name + ": " + f.text;
 		}

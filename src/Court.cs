@@ -8,4 +8,8 @@ public static class Court
 	public const float HEIGHT = 18f;
 	public const float HALF_WIDTH = WIDTH / 2;
 	public const float HALF_HEIGHT = HEIGHT / 2;
+	/// <summary>
+	/// Height of the net's top edge (men's net).
+	/// </summary>
+	public const float NET_HEIGHT = 2.43f;
 }

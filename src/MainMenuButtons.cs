@@ -98,7 +98,7 @@ public class MainMenuButtons : TouchLogic
 		{
 			GameObject langBtn = GameObject.Find ("LanguageBtn");
 			Sprite langBtnSprite = Resources.Load<Sprite>("MainMenuScene/lang_PL");
-			if (PlayerPrefs.GetInt ("SelectedLanguage") == 1) {
+			if (!TextManager.UsingPolish ()) {
 				langBtnSprite = Resources.Load<Sprite> ("MainMenuScene/lang_ENG");
 			}
 			langBtn.GetComponent <SpriteRenderer> ().sprite = langBtnSprite;
@@ -357,13 +357,13 @@ public class MainMenuButtons : TouchLogic
 
 	void LanguageBtnPressed()
 	{
-		// The language is switched before the flag sprite is read, so SelectedLanguage already
-		// holds the new value.
+		// The language is switched before the flag sprite is chosen, so the flag shows the new
+		// language.
 		TextManager.ChangeLanguage ();
 
 		GameObject langBtn = GameObject.Find ("LanguageBtn");
 		Sprite langBtnSprite = Resources.Load<Sprite>("MainMenuScene/lang_PL");
-		if (PlayerPrefs.GetInt ("SelectedLanguage") == 1) {
+		if (!TextManager.UsingPolish ()) {
 			langBtnSprite = Resources.Load<Sprite> ("MainMenuScene/lang_ENG");
 		}
 		SpriteRenderer sr = langBtn.GetComponent <SpriteRenderer> ();

@@ -2,15 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// SKELETON: signatures only, filled by the match-rules work.
+/// One row of the statistics table: the setters write the row's texts.
 /// </summary>
 public class PlayerStats : MonoBehaviour
 {
 	public Button changeBtn;
-	public string PlayerName { set { } }
-	public string Points { set { } }
-	public string Attack { set { } }
-	public string Block { set { } }
-	public string Serve { set { } }
-	public string Errors { set { } }
+	public Text nameText, pointsText, attackText, blockText, serveText, errorsText;
+
+	public string PlayerName { set { nameText.text = value; } }
+	public string Points { set { pointsText.text = value; } }
+	public string Attack { set { attackText.text = value; } }
+	public string Block { set { blockText.text = value; } }
+	public string Serve { set { serveText.text = value; } }
+	public string Errors { set { errorsText.text = value; } }
 }

@@ -305,10 +305,9 @@ public class SelectTeamSceneManager : MonoBehaviour {
 
 	public void QuickMatchSelect() {
 		if(this.quickMatchSelectionStage == QuickMatchSelection.PlayerTeamSelection) {
-			// The check reads the id already stored, not the team on screen: team id 1 passes
-			// without the unlock, and any other id needs the teams_unlock item, or the shop popup
-			// appears.
-			if(GameControl.playerTeamId == 1 || StoreAssets.IsItemOwned("teams_unlock")) {
+			// Team id 1 passes without the unlock; any other team on screen needs the teams_unlock
+			// item, or the shop popup appears.
+			if(teamsList[teamSelectedIndex].id == 1 || StoreAssets.IsItemOwned("teams_unlock")) {
 				GameControl.playerTeamId = teamsList[teamSelectedIndex].id;
 				// Remembered so that going back from the computer stage returns to this team.
 				this.playerTeamIndex = teamSelectedIndex;

@@ -135,7 +135,7 @@ public class TableSceneButtons : TouchLogic {
 		// section's button is ever hidden; reversing the order would show it again.
 		resetButtons ();
 		TableSceneManager manager = GameObject.Find("Manager").GetComponent<TableSceneManager>(); 
-		manager.changeTablePointsTo (PointsTableSection.Matches);
+		manager.changeTablePointsTo (PointsTableSection.MatchPoints);
 		GameObject button = GameObject.Find("MatchesBtn");
 		// The active section's button is hidden both by disabling its renderer and by zeroing its
 		// alpha; resetButtons undoes both.

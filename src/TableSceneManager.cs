@@ -624,6 +624,7 @@ public class TableSceneManager : MonoBehaviour
 	public void SortPointsTable()
 	{
 		dataForPointsTable.Sort();
+		LoadFlagResource();
 		// RefreshNextMatchId also moves the matches table scroll back to the next match.
 		RefreshNextMatchId();
 	}

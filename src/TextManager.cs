@@ -102,8 +102,8 @@ public class TextManager : MonoBehaviour {
         if (PELLATRAManager.BUILD_FOR_PLUS)
             return;
             
-        // With no stored choice GetInt returns 0, so the first toggle selects English.
-        if (PlayerPrefs.GetInt("SelectedLanguage") == 0) {
+        // Toggles from the language in use.
+        if (UsingPolish()) {
             PlayerPrefs.SetInt("SelectedLanguage", 1);
             language = instance.EN;
         } else {

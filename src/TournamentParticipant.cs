@@ -8,6 +8,10 @@ using System;
 public class TournamentParticipant : IComparable<TournamentParticipant>
 {
 	public Team team { get; set; }
+	/// <summary>
+	/// The group's name in the current stage; empty in the semifinals and the final.
+	/// </summary>
+	public string groupName { get; set; }
 	public int points { get; set; }
 	public int matchesWon { get; set; }
 	public int matchesLost { get; set; }

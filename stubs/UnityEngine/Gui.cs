@@ -42,10 +42,11 @@ namespace UnityEngine
 		public void Use() { }
 	}
 
-	/// <summary>One thing an OnGUI pass drew: kind is "label", "button" or "window".</summary>
+	/// <summary>One thing an OnGUI pass drew: kind is "label", "button", "window" or "image" (a textless layout label's background).</summary>
 	public class GUIEntry
 	{
 		public string kind, text;
+		public Rect rect;
 		public override string ToString() { return kind + " " + text; }
 	}
 
@@ -88,9 +89,16 @@ namespace UnityEngine
 				|| string.Equals(name.Substring(name.LastIndexOf('/') + 1), wanted, StringComparison.OrdinalIgnoreCase);
 		}
 
-		static void Record(string kind, string text)
+		static void Record(string kind, string text, Rect rect = default(Rect))
 		{
-			if (!string.IsNullOrEmpty(text)) current.Add(new GUIEntry { kind = kind, text = text });
+			if (!string.IsNullOrEmpty(text)) current.Add(new GUIEntry { kind = kind, text = text, rect = rect });
+		}
+
+		/// <summary>A button with neither text nor a named background is known by the first label drawn inside it this pass.</summary>
+		static string LabelWithin(Rect r)
+		{
+			GUIEntry e = current.FirstOrDefault(c => c.kind == "label" && r.Contains(c.rect.center));
+			return e == null ? "" : e.text;
 		}
 
 		public static bool Button(Rect r, string text) { return Button(r, text, null); }
@@ -98,6 +106,7 @@ namespace UnityEngine
 		public static bool Button(Rect r, string text, GUIStyle style)
 		{
 			string name = ButtonName(text, style);
+			if (name == "") name = LabelWithin(r);
 			Record("button", name);
 			if (pendingClick != null && !clickUsed && enabled && Matches(name, pendingClick))
 			{
@@ -106,8 +115,8 @@ namespace UnityEngine
 			}
 			return false;
 		}
-		public static void Label(Rect r, string text) { Record("label", text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Record("label", text); }
+		public static void Label(Rect r, string text) { Record("label", text, r); }
+		public static void Label(Rect r, string text, GUIStyle style) { Record("label", text, r); }
 		public static void DrawTexture(Rect r, Texture image) { }
 		public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { }
 		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { }
@@ -119,7 +128,11 @@ namespace UnityEngine
 			return r;
 		}
 		public static Rect ModalWindow(int id, Rect r, WindowFunction func, string title) { return ModalWindow(id, r, func, title, null); }
-		internal static void RecordLayoutLabel(string text) { Record("label", text); }
+		internal static void RecordLayoutLabel(string text, GUIStyle style = null)
+		{
+			if (string.IsNullOrEmpty(text) && style != null && style.normal.background != null) Record("image", style.normal.background.name);
+			else Record("label", text);
+		}
 	}
 
 	public class GUILayoutOption { }
@@ -142,6 +155,6 @@ namespace UnityEngine
 		public static void EndVertical() { }
 		public static void Space(float pixels) { }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.RecordLayoutLabel(text); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.RecordLayoutLabel(text); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.RecordLayoutLabel(text, style); }
 	}
 }

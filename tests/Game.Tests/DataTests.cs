@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The data files through their loaders: texts, teams and player names.</summary>
+	public class DataTests : TestKit
+	{
+		static string InputText(string name) { return Find<InputField>(name).text; }
+
+		[Fact]
+		public void TextsHoldEveryKeyTheCodeUsesInBothLanguages()
+		{
+			string src = Directory.GetCurrentDirectory();
+			while (!Directory.Exists(Path.Combine(src, "src"))) src = Path.GetDirectoryName(src);
+			string code = string.Concat(Directory.GetFiles(Path.Combine(src, "src"), "*.cs").Select(File.ReadAllText));
+			string[] keys = Regex.Matches(code, "(?:TextManager\\.(?:Get|HasKey) *\\( *|string txt\\d = )\"([^\"]*)\"(?= *[);])")
+				.Select(m => m.Groups[1].Value).Distinct().ToArray();
+			Assert.True(keys.Length > 100);
+
+			Load("MainMenuScene");
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.Equal("", string.Join(", ", keys.Where(k => !TextManager.HasKey(k))));
+				TextManager.ChangeLanguage();
+			}
+		}
+
+		[Fact]
+		public void LanguageButtonSwitchesFromTheLanguageInUse()
+		{
+			// A new run on fresh data and an English system starts in English.
+			TextManager old = Object.FindObjectOfType<TextManager>();
+			if (old != null) Object.Destroy(old.gameObject);
+			Load("MainMenuScene");
+
+			Run("tap LanguageBtn");
+			Assert.Equal("Polityka prywatności", Find<Text>("PrivacyPolicyText").text);
+			Run("tap LanguageBtn");
+			Assert.Equal("Privacy policy", Find<Text>("PrivacyPolicyText").text);
+		}
+
+		[Fact]
+		public void TeamsLoadDistinctAndMakeRandomKeepsThePlayersTeam()
+		{
+			TeamsDataXMLLoader loader = new TeamsDataXMLLoader();
+			loader.LoadTeamsDataFromXML();
+			Assert.Equal(24, loader.teamsList.Select(t => t.id).Distinct().Count());
+			Assert.Equal(24, loader.teamsList.Count);
+
+			byte saved = GameControl.playerTeamId;
+			try
+			{
+				GameControl.playerTeamId = 5;
+				string state = loader.teamsList.Single(t => t.id == 5).state;
+				loader.MakeRandom();
+				Assert.Equal(state, loader.teamsList.Single(t => t.id == GameControl.playerTeamId).state);
+			}
+			finally { GameControl.playerTeamId = saved; }
+		}
+
+		[Fact]
+		public void NamesEditorSavesAnEditAndRestoresDefaults()
+		{
+			GameControl.sceneBeforeNamesEditor = "MainMenuScene";
+			GameControl.namesEditor_firstCountry = "Argentyna";
+			Load("NamesEditScene");
+			Assert.Equal("Argentina", Find<Text>("Country").text);
+			Assert.Equal("Benedetti", InputText("Player1"));
+			Assert.Equal("Medina", InputText("Player12"));
+
+			Run("type Player1 Kowalski");
+			Assert.EndsWith("-> scene MainMenuScene", Run("click BackBtn"));
+			Assert.Equal("Kowalski", PlayerNamesLoader.NamesForCountry("Argentyna")[0]);
+
+			Load("NamesEditScene");
+			Assert.Equal("Kowalski", InputText("Player1"));
+			Run("click DefaultBtn");
+			Run("click YesBtn");
+			Assert.Equal("Benedetti", InputText("Player1"));
+			Assert.Equal("Benedetti", PlayerNamesLoader.NamesForCountry("Argentyna")[0]);
+			Assert.Null(GameObject.Find("Popup"));
+		}
+	}
+}
