@@ -358,7 +358,7 @@ public class Ball : MonoBehaviour
 		float t = TimeToHeight(pos, body.velocity, hitHeight);
 		if (t <= 0) {
 			hitHeight = RECEIVE_HEIGHT;
-			t = TimeToHeight(pos, body.velocity, hitHeight);
+			t = Mathf.Max(0, TimeToHeight(pos, body.velocity, hitHeight));
 		}
 		Vector3 hitPoint = Ground(pos + body.velocity * t);
 

@@ -255,6 +255,9 @@ public class BaseTeam : MonoBehaviour, EventListener
 			t.playerToHit = null;
 			t._ClearPlayersTouched();
 			foreach (Player p in t.players) {
+				if (p.State == PlayerState.SERVING) {
+					p.State = PlayerState.NORMAL;
+				}
 				p.shotTarget.x = Player.NULL;
 				p.shotAngle = Player.NULL;
 				p.aimedShot = false;

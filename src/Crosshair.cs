@@ -98,7 +98,6 @@ public class Crosshair : MonoBehaviour, EventListener
 		p.shotAngle = Player.NULL;
 		p.aimedShot = true;
 		p.shotQuality = Mathf.Clamp01(0.55f + Random.Range(0f, 0.2f) + Random.Range(0f, 0.2f) + (stat - 0.5f) * 0.2f);
-		p.intelligentShot = p.IsShooting;
 		p.touched = true;
 		if (team.ball.playerReadyToPlay == null) {
 			Ball.PlayerReadyToPlay(p);

@@ -31,7 +31,6 @@ public class CrosshairServe : MonoBehaviour
 		server.shotAngle = Player.NULL;
 		server.aimedShot = true;
 		server.shotQuality = Mathf.Clamp01(0.6f + Random.Range(0f, 0.2f) + Random.Range(0f, 0.2f) + (server.GetTeam()._StatServe - 0.5f) * 0.2f);
-		server.intelligentShot = server.shotQuality >= 0.7f;
 		GameManager.PauseBlocked = true;
 		Events.OnEvent(EventName.TARGET_SET, this);
 		Events.OnEvent(EventName.SERVE_TARGET_SET, server);
@@ -54,6 +53,7 @@ public class CrosshairServe : MonoBehaviour
 		yield return new WaitForSeconds(delay - 0.5f);
 		server.SetAnimation("scina");
 		yield return new WaitForSeconds(0.5f);
+		GameManager.PauseBlocked = false;
 		Ball ball = server.GetTeam().ball;
 		// Nothing to hit if the serve was started over meanwhile.
 		if (server.State != PlayerState.SERVING || ball.isOnGround) {
@@ -65,6 +65,5 @@ public class CrosshairServe : MonoBehaviour
 		Ball.Play(false);
 		server.State = PlayerState.NORMAL;
 		GameManager.State = GameState.NORMAL;
-		GameManager.PauseBlocked = false;
 	}
 }

@@ -22,7 +22,8 @@ public static class MatchLogic
 	private static List<int> playerSetScore = new List<int>();
 	private static List<int> opponentSetScore = new List<int>();
 	/// <summary>
-	/// Set while the pause menu is open; no challenge can be asked for meanwhile.
+	/// Set while the pause menu is open. Nothing in the game asks for a challenge (a review of the
+	/// last call) yet; the flag only records that the menu holds it.
 	/// </summary>
 	private static bool challengePaused;
 
