@@ -2,7 +2,8 @@
 // half is z < 0, the opponent's z > 0). It waits (up to 20 s of play) for something to aim, then:
 // the serve: taps the opponent's court at X,Z; the crosshair under the player who will play the
 // ball: drags it from there to X,Z and lets go; defence markers (only for a point on the player's
-// half, Z < 0): drags the marker nearest to X,Z there.
+// half, Z < 0): drags the marker nearest to X,Z there. In the Tutorial scene it says when a board
+// is up (`tap BoardButton` closes it).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,14 +20,18 @@ namespace Host
 			string[] parts = args.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 			if (parts.Length != 2) return "aim X Z (a court point: x across, z along, z < 0 your half)";
 			Vector3 point = new Vector3(Shell.ParseFloat(parts[0]), 0, Shell.ParseFloat(parts[1]));
-			if (SceneManager.GetActiveScene().name != "Match" || Crosshair.GetInstance() == null)
-				return "aim works in the Match scene only";
+			string scene = SceneManager.GetActiveScene().name;
+			if ((scene != "Match" && scene != "Tutorial") || Crosshair.GetInstance() == null)
+				return "aim works in the Match and Tutorial scenes only";
 			for (int frame = 0; frame * Shell.FrameTime < MaxWait; frame++)
 			{
 				if (GUI.LastPass.Any(e => e.kind == "button" && e.text == "OK"))
 					return "nothing to aim: the set or match is over (gui OK goes on)" + Score();
 				if (GameManager.Paused || GameManager.TimeScale == 0)
 					return "nothing to aim: the game is paused" + Score();
+				// The tutorial pauses the court (teams and ball off) while a board is up.
+				if (scene == "Tutorial" && !PlayerTeam.GetInstance().gameObject.activeSelf)
+					return "nothing to aim: a tutorial board is up (tap BoardButton)" + Score();
 				string done = Act(shell, point);
 				if (done != null) return done + Score();
 				shell.Frames(1);
@@ -44,7 +49,10 @@ namespace Host
 				return "served from " + server.playerName + " to " + Where(point);
 			}
 			Crosshair crosshair = Crosshair.GetInstance();
-			if (crosshair.IsShown && crosshair.gameObject.activeInHierarchy)
+			// A crosshair left under a player whom the ball no longer goes to (a tutorial step
+			// replaying a touch) is not aimed.
+			Player ready = PlayerTeam.GetInstance().ball.playerReadyToPlay;
+			if (crosshair.IsShown && crosshair.gameObject.activeInHierarchy && (ready == null || ready == crosshair.targetPlayer))
 			{
 				string name = crosshair.targetPlayer.playerName;
 				TargetWatch watch = new TargetWatch();

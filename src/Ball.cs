@@ -20,6 +20,10 @@ public class Ball : MonoBehaviour
 	/// </summary>
 	public const float REACH = 1.4f;
 	/// <summary>
+	/// Reach for a spike (a ball sent over from above 2.5 m), which comes too fast to dive for.
+	/// </summary>
+	const float SPIKE_REACH = REACH / 2;
+	/// <summary>
 	/// Hitting heights of a team's first, second and third touch.
 	/// </summary>
 	const float RECEIVE_HEIGHT = 1f, SET_HEIGHT = 2.3f, ATTACK_HEIGHT = 3.3f;
@@ -45,11 +49,14 @@ public class Ball : MonoBehaviour
 	BaseTeam servingTeam;
 	bool rallyLive;
 	bool swingStarted;
+	bool spiked;
 	float prevZ;
 	Dictionary<string, object> lastHitParams = new Dictionary<string, object>();
 
 	void Awake() {
 		instance = this;
+		// An override a tutorial step left pending does not carry into the next scene.
+		modify = false;
 		body = GetComponent<Rigidbody>();
 		target = Ground(transform.position);
 	}
@@ -157,7 +164,7 @@ public class Ball : MonoBehaviour
 		if (body.velocity.y > 0 || pos.y > hitHeight || !p.touched) {
 			return;
 		}
-		if (new Vector2(p.x - pos.x, p.y - pos.z).magnitude > REACH) {
+		if (new Vector2(p.x - pos.x, p.y - pos.z).magnitude > (spiked ? SPIKE_REACH : REACH)) {
 			return;
 		}
 		if (p.IsOpponent) {
@@ -316,6 +323,7 @@ public class Ball : MonoBehaviour
 		swingStarted = false;
 		Vector3 from = transform.position;
 		prevZ = from.z;
+		spiked = !serve && !blocked && from.y >= 2.5f && from.z * aim.z < 0;
 		body.velocity = LaunchVelocity(from, aim, angle, quality, serve, blocked);
 		target = LandingPoint(from, body.velocity);
 		bounceSpot.transform.position = target;

@@ -118,9 +118,9 @@ public class GameManager : MonoBehaviour, EventListener {
 
 		int stadiumIndex = GameControl.currentGameType == GameType.QuickMatch ?
 			StadiumManager.GetStadiumForQuickMatch() : StadiumManager.GetStadiumForTournamentMatch();
-		// Index 0 is treated as stadium 1. Indices are 1-based here: stadium n uses
-		// stadiumMaterials[n - 1], so 0 would read index -1.
-		if(stadiumIndex == 0)
+		// No hall chosen (0, or -1 before the first choice and after a reset) is treated as
+		// stadium 1. Indices are 1-based here: stadium n uses stadiumMaterials[n - 1].
+		if(stadiumIndex <= 0)
 		{
 			stadiumIndex = 1;
 		}
@@ -521,8 +521,8 @@ public class GameManager : MonoBehaviour, EventListener {
 
 	private void Update()
 	{
-		// isTutorial is forced false every frame, so it never blocks the ball spawn below.
-		isTutorial = false;
+		// In the tutorial the steps bring the ball in themselves, so it is not spawned below.
+		isTutorial = tutorialDirector.gameObject.activeSelf;
 
 		//state stuff
 		Time.timeScale = timeScale;

@@ -109,6 +109,14 @@ public class TutorialDirector : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The current step goes with the scene, so its listeners cannot act in the next one.
+	/// </summary>
+	private void OnDestroy()
+	{
+		SetTutorialState(null);
+	}
+
 	public void SetTutorialState(TutorialState state)
 	{
 		// The old state is disposed before the new one is initialised, so its listeners are gone

@@ -14,6 +14,15 @@ namespace Host
 		[Scene("Match")]
 		public static void Build()
 		{
+			GameManager gm = BuildCourt();
+			GameObject tutorial = Prefab("TutorialDirector");
+			gm.tutorialDirector = tutorial.AddComponent<TutorialDirector>();
+			gm.tutorialDirector.quad = Obj("TutorialQuad", tutorial.transform).transform;
+		}
+
+		/// <summary>Everything but the tutorial director (the Tutorial scene plays on the same court).</summary>
+		public static GameManager BuildCourt()
+		{
 			// Behind the player's end, looking down on the whole court.
 			GameObject camObj = Obj("Main Camera", null, 0, 16, -18);
 			camObj.tag = "MainCamera";
@@ -86,10 +95,8 @@ namespace Host
 			gm.modal = Prefab("Modal").transform;
 			gm.modalTitle = TextMesh("ModalTitle", gm.modal);
 			gm.modalText = TextMesh("ModalText", gm.modal);
-			GameObject tutorial = Prefab("TutorialDirector");
-			gm.tutorialDirector = tutorial.AddComponent<TutorialDirector>();
-			gm.tutorialDirector.quad = Obj("TutorialQuad", tutorial.transform).transform;
 			Panels(gm);
+			return gm;
 		}
 
 		/// <summary>A team object with its six players (each with its Spine stand-in and name label) at the base positions.</summary>
