@@ -18,8 +18,13 @@ namespace Host
 		/// <summary>The first scene's copies; on a reload each script destroys its duplicate.</summary>
 		public static void Build()
 		{
+			// ScreenInfo measures the 2D screens' camera once, whichever scene comes first.
 			GameObject screen = Obj("ScreenInfo");
-			screen.AddComponent<ScreenInfo>();
+			Camera measure = screen.AddComponent<Camera>();
+			measure.orthographic = true;
+			measure.orthographicSize = Screen.height / 2f;
+			measure.enabled = false;
+			screen.AddComponent<ScreenInfo>().camera = measure;
 			Obj("TextManager").AddComponent<TextManager>();
 
 			GameObject sound = Obj("SoundManager");
