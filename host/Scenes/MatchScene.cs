@@ -122,6 +122,26 @@ namespace Host
 			return team;
 		}
 
+		/// <summary>The twelve rows of a statistics table, named "0".."11", each a PlayerStats with its texts.</summary>
+		public static GameObject[] StatsRows(Transform parent)
+		{
+			GameObject[] rows = new GameObject[12];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				RectTransform row = UIObj(i.ToString(), parent);
+				row.gameObject.AddComponent<Image>();
+				PlayerStats ps = row.gameObject.AddComponent<PlayerStats>();
+				ps.nameText = UIText("Name", row);
+				ps.pointsText = UIText("Points", row);
+				ps.attackText = UIText("Attack", row);
+				ps.blockText = UIText("Block", row);
+				ps.serveText = UIText("Serve", row);
+				ps.errorsText = UIText("Errors", row);
+				rows[i] = row.gameObject;
+			}
+			return rows;
+		}
+
 		/// <summary>The canvas: change text, pause button, pause panel and the statistics panel run by TeamManager.</summary>
 		static void Panels(GameManager gm)
 		{
@@ -170,23 +190,13 @@ namespace Host
 			for (int i = 1; i <= 5; i++)
 				tm.setsButton[i] = UIButton("Set" + i + "Btn", stats, setActions[i - 1], "SET " + i);
 
-			tm.playersStats = new GameObject[12];
+			tm.playersStats = StatsRows(stats);
 			for (int i = 0; i < 12; i++)
 			{
 				// TeamManager reads the row index from the change button's parent's name.
-				RectTransform row = UIObj(i.ToString(), stats);
-				row.gameObject.AddComponent<Image>();
-				PlayerStats ps = row.gameObject.AddComponent<PlayerStats>();
-				ps.nameText = UIText("Name", row);
-				ps.pointsText = UIText("Points", row);
-				ps.attackText = UIText("Attack", row);
-				ps.blockText = UIText("Block", row);
-				ps.serveText = UIText("Serve", row);
-				ps.errorsText = UIText("Errors", row);
-				Button change = UIButton("ChangeBtn" + i, row, null);
+				Button change = UIButton("ChangeBtn" + i, tm.playersStats[i].transform, null);
 				change.onClick.AddListener(() => tm.ChangeBtnPressed(new BaseEventData { selectedObject = change.gameObject }));
-				ps.changeBtn = change;
-				tm.playersStats[i] = row.gameObject;
+				tm.playersStats[i].GetComponent<PlayerStats>().changeBtn = change;
 			}
 
 			RectTransform info = UIObj("InfoPanel", stats);

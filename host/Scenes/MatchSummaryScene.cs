@@ -115,12 +115,7 @@ namespace Host
 			stats.blockName = UIText("BlockHeader", individual);
 			stats.servName = UIText("ServeHeader", individual);
 			stats.errorsName = UIText("ErrorsHeader", individual);
-			stats.playersStats = new GameObject[12];
-			for (int i = 0; i < 12; i++)
-			{
-				stats.playersStats[i] = UIObj(i.ToString(), individual).gameObject;
-				stats.playersStats[i].AddComponent<PlayerStats>();
-			}
+			stats.playersStats = MatchScene.StatsRows(individual);
 			UnityEngine.Events.UnityAction[] sets = { stats.AllBtnPressed, stats.Set1BtnPressed, stats.Set2BtnPressed,
 				stats.Set3BtnPressed, stats.Set4BtnPressed, stats.Set5BtnPressed };
 			stats.setsButton = new Button[sets.Length];
