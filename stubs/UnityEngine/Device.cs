@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public string url { get; private set; }
 		public WWW(string url) { this.url = url; Debug.Log("WWW " + url + ": no network"); }
-		public bool isDone { get { return true; } }
 		public string error { get { return "no network"; } }
 		public string text { get { return ""; } }
 		[Obsolete] public string data { get { return ""; } }
@@ -54,8 +53,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isShowing { get { return false; } }
-		public static bool IsReady() { return true; }
 		public static bool IsReady(string zone) { return true; }
 		public static void Show(string zone, ShowOptions options)
 		{

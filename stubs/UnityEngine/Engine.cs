@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static bool HasScene(string name) { return builders.ContainsKey(name); }
 
 		internal static void Register(GameObject go) { objects.Add(go); }
-		public static IEnumerable<GameObject> AllObjects() { return objects.Where(o => !o.destroyed); }
 		public static IEnumerable<GameObject> ActiveObjects() { return objects.Where(o => o.activeInHierarchy).ToList(); }
 
 		/// <summary>Loads a scene now: everything not kept by DontDestroyOnLoad goes, the builder makes the new objects, then they wake.</summary>
@@ -87,12 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Tells every live script that the application was paused or resumed.</summary>
-		public static void ApplicationPause(bool pause)
-		{
-			foreach (MonoBehaviour b in Behaviours()) if (Live(b)) Send(b, "OnApplicationPause", pause);
-		}
-
 		static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 		static List<MonoBehaviour> Behaviours()
 		{
@@ -115,8 +108,7 @@ namespace UnityEngine
 			foreach (Invocation i in b.invocations.ToList())
 			{
 				if (Time.time < i.next) continue;
-				if (i.rate < 0) b.invocations.Remove(i);
-				else i.next += Math.Max(i.rate, 0.0001f);
+				i.next += Math.Max(i.rate, 0.0001f);
 				Call(b, i.method);
 			}
 		}

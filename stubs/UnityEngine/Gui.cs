@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class GUIStyleState
 	{
@@ -19,19 +18,17 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public GUIStyleState normal = new GUIStyleState(), active = new GUIStyleState(), hover = new GUIStyleState(), focused = new GUIStyleState();
+		public GUIStyleState normal = new GUIStyleState(), active = new GUIStyleState();
 		public TextAnchor alignment;
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public bool wordWrap;
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
 			normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
 			active = new GUIStyleState { background = other.active.background, textColor = other.active.textColor };
-			hover = new GUIStyleState { background = other.hover.background, textColor = other.hover.textColor };
-			alignment = other.alignment; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; wordWrap = other.wordWrap;
+			alignment = other.alignment; font = other.font; fontSize = other.fontSize; wordWrap = other.wordWrap;
 		}
 		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
@@ -55,7 +52,6 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 		public static bool enabled = true;
 		public static int depth;
-		public static Color color = Color.white;
 		static List<GUIEntry> current = new List<GUIEntry>();
 		static string pendingClick;
 		static bool clickUsed;

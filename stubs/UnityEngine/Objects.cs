@@ -32,7 +32,6 @@ namespace UnityEngine
 			else if (obj is Component) EngineHost.DestroyComponent((Component)obj);
 			else obj.destroyed = true;
 		}
-		public static void Destroy(Object obj, float delay) { Destroy(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -105,7 +104,6 @@ namespace UnityEngine
 			foreach (Transform t in transform.children.ToList()) t.gameObject.SetActiveRecursively(value);
 			SetActive(value);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t)
@@ -149,10 +147,6 @@ namespace UnityEngine
 			foreach (GameObject go in EngineHost.ActiveObjects()) if (go.name == name) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineHost.ActiveObjects().Where(go => go.tag == tag).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -168,7 +162,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -185,7 +178,6 @@ namespace UnityEngine
 					EngineHost.Send(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -214,17 +206,11 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList()) if (c.root == routine) c.Stop();
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) { invocations.Add(new Invocation(methodName, Time.time + time, -1)); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			invocations.Add(new Invocation(methodName, Time.time + time, repeatRate));
 		}
-		public void CancelInvoke() { invocations.Clear(); }
-		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invocations.Any(i => i.method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	internal class Invocation
@@ -257,8 +243,6 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 		}
 		public Transform root { get { return parentRef == null ? this : parentRef.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		/// <summary>A direct child by name, or a path of names joined by '/'.</summary>
@@ -303,8 +287,6 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void Rotate(Vector3 axis, float angle) { rotation = rotation * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 d) { position = position + d; }
 	}
 
 	public class RectTransform : Transform

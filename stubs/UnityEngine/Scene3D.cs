@@ -166,10 +166,8 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1f;
 
-		public void AddTorque(float x, float y, float z) { angularVelocity += new Vector3(x, y, z) / mass; }
-		public void AddForce(Vector3 force) { velocity += force / mass; }
+		public void AddTorque(float x, float y, float z) { angularVelocity += new Vector3(x, y, z); }
 
 		internal static void StepAll(float dt)
 		{
@@ -194,7 +192,6 @@ namespace UnityEngine
 		readonly Dictionary<(int, int), Color> pixels = new Dictionary<(int, int), Color>();
 		public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
 		public void SetPixel(int x, int y, Color c) { pixels[(x, y)] = c; }
-		public Color GetPixel(int x, int y) { Color c; return pixels.TryGetValue((x, y), out c) ? c : Color.clear; }
 		public void Apply() { }
 	}
 
@@ -209,7 +206,6 @@ namespace UnityEngine
 	{
 		public string text { get; private set; }
 		public TextAsset(string text) { this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class Material : Object
@@ -222,7 +218,6 @@ namespace UnityEngine
 		public void SetColor(string property, Color value) { properties[property] = value; if (property == "_Color") color = value; }
 		public void SetFloat(string property, float value) { properties[property] = value; }
 		public void SetTexture(string property, Texture value) { properties[property] = value; if (property == "_MainTex") mainTexture = value; }
-		public Color GetColor(string property) { object v; return properties.TryGetValue(property, out v) ? (Color)v : color; }
 	}
 
 	public class Renderer : Component
@@ -234,7 +229,6 @@ namespace UnityEngine
 			get { return _material ?? (_material = new Material("Default-Material")); }
 			set { _material = value; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -272,7 +266,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		float endsAt = -1;
 
 		public bool isPlaying { get { return endsAt >= 0 && (loop || Time.realtimeSinceStartup < endsAt); } }
@@ -282,7 +275,7 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			endsAt = Time.realtimeSinceStartup + delay / 44100f + clip.length / Math.Max(pitch, 0.01f);
-			Debug.Log("sound: " + clip.name + (volume <= 0 || mute ? " (muted)" : ""));
+			Debug.Log("sound: " + clip.name + (volume <= 0 ? " (muted)" : ""));
 		}
 		public void Stop() { endsAt = -1; }
 		public void Pause() { endsAt = -1; }
