@@ -209,6 +209,8 @@ namespace Host
 			List<string> parts = new List<string>();
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.enabled && sr.sprite != null) parts.Add("picture " + sr.sprite.name);
+			Image img = go.GetComponent<Image>();
+			if (img != null && img.enabled && img.sprite != null && img.color.a > 0) parts.Add("picture " + img.sprite.name);
 			TextMesh tm = go.GetComponent<TextMesh>();
 			if (tm != null && !string.IsNullOrEmpty(tm.text)) parts.Add("\"" + tm.text.Replace("\n", " / ") + "\"");
 			GUIText gt = go.GetComponent<GUIText>();
@@ -218,7 +220,7 @@ namespace Host
 			InputField f = go.GetComponent<InputField>();
 			if (f != null) parts.Add("input \"" + f.text + "\"");
 			Button b = go.GetComponent<Button>();
-			if (b != null) parts.Add(b.interactable ? "(click)" : "(click, disabled)");
+			if (b != null) parts.Add(b.interactable && b.enabled ? "(click)" : "(click, disabled)");
 			Collider2D c2 = go.GetComponent<Collider2D>();
 			Collider c3 = go.GetComponent<Collider>();
 			if ((c2 != null && c2.enabled) || (c3 != null && c3.enabled && (sr != null || tm != null))) parts.Add("(tap)");

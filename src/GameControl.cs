@@ -273,6 +273,12 @@ public static class GameControl
 		setLength = saved.setLength;
 		tieBreakLength = saved.tieBreakLength;
 		gameOverHasBeenShowed = saved.gameOverHasBeenShowed;
+
+		// The summary screen reads the names file for the match it shows; a saved match is resumed
+		// without that screen, so the next match's teams get their names here.
+		Match next = CurrentPlayerMatchToBePlayed();
+		if (next != null)
+			PlayerNamesLoader.Load(new List<Team>() { next.teamA, next.teamB });
 	}
 
 	/// <summary>

@@ -33,6 +33,8 @@ namespace Host
 			RectTransform panel = UIObj("BeforeMatchButtons", canvas);
 			Button ball = UIButton("BallBtn", panel, buttons.BallBtnPressed);
 			buttons.ballsBtnImage = ball.GetComponent<Image>();
+			// The first ball, as the scene holds it; Start changes it only for a ball kept from before the shop.
+			buttons.ballsBtnImage.sprite = Resources.Load<Sprite>("MatchSummaryScene/ball1");
 			buttons.ballsBtnTitle = UIText("BallTitle", ball.transform);
 			buttons.ballsBtnText = UIText("BallCount", ball.transform);
 			Button stadium = UIButton("StadiumBtn", panel, buttons.StadiumBtnPressed);
@@ -120,7 +122,7 @@ namespace Host
 				stats.Set3BtnPressed, stats.Set4BtnPressed, stats.Set5BtnPressed };
 			stats.setsButton = new Button[sets.Length];
 			for (int i = 0; i < sets.Length; i++)
-				stats.setsButton[i] = UIButton(i == 0 ? "SetsAllBtn" : "Set" + i + "Btn", individual, sets[i]);
+				stats.setsButton[i] = UIButton(i == 0 ? "SetsAllBtn" : "Set" + i + "Btn", individual, sets[i], i == 0 ? null : "SET " + i);
 			stats.setsAllText = UIText("Text", stats.setsButton[0].transform);
 
 			panel.gameObject.SetActive(false);

@@ -31,7 +31,7 @@ public class SmartIAP
 	static SmartIAP instance;
 	static readonly Dictionary<string, SmartIAPItem> items = new Dictionary<string, SmartIAPItem>
 	{
-		{ "superpack1", Item("superpack1", "Super Pack", "The teams unlock and the balls pack together, at a lower price.", 2.99f) },
+		{ "superpack1", Item("superpack1", "Super Pack", "Unlocks the quick match and the choice of hall.", 2.99f) },
 		{ "isotonic", Item("isotonic", "Isotonic Drink", "Refreshes your team for one match.", 0.99f) },
 		{ "teams_unlock", Item("teams_unlock", "All Teams", "Unlocks every national team.", 1.99f) },
 		{ "ballspack1", Item("ballspack1", "Balls Pack", "New balls to play with.", 0.99f) },

@@ -86,6 +86,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every live script.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in Behaviours()) if (Live(b)) Send(b, "OnApplicationPause", paused);
+		}
+
 		static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
 		static List<MonoBehaviour> Behaviours()
 		{

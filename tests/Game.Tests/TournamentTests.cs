@@ -199,6 +199,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ContinuedTournamentMatchShowsThePlayersNames()
+		{
+			StartTournament(false);
+			GameControl.ChangeBallMaterialTo(1);
+			MatchSerializer.SaveTournamentMatch(MatchLogic.GetEmptyMatchStateDictionary());
+			Load("MainMenuScene");
+
+			Assert.EndsWith("-> scene Match", Run("tap ContinueBtn"));
+			Assert.Contains("You0Name  \"Wierzbicki\"", Run("show"));
+		}
+
+		[Fact]
 		public void PurchaseGatesShowTheShopPopupWithoutTheItem()
 		{
 			Load("MainMenuScene");
