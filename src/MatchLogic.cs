@@ -21,17 +21,11 @@ public static class MatchLogic
 	private static int playerSets, opponentSets;
 	private static List<int> playerSetScore = new List<int>();
 	private static List<int> opponentSetScore = new List<int>();
-	/// <summary>
-	/// Set while the pause menu is open. Nothing in the game asks for a challenge (a review of the
-	/// last call) yet; the flag only records that the menu holds it.
-	/// </summary>
-	private static bool challengePaused;
 
 	public static void Reset() {
 		setFinished = false;
 		playerWasLastWhoServed = true;
 		shouldShowAd = false;
-		challengePaused = false;
 		PlayerScore = 0;
 		OpponentScore = 0;
 		playerSets = 0;
@@ -189,11 +183,13 @@ public static class MatchLogic
 		playerWasLastWhoServed = (bool)state["playerWasLastWhoServed"];
 	}
 
+	/// <summary>
+	/// Called as the pause menu opens and closes. Nothing in the game asks for a challenge (a review
+	/// of the last call), so there is none to hold.
+	/// </summary>
 	public static void PauseChallange() {
-		challengePaused = true;
 	}
 
 	public static void ContinueChallange() {
-		challengePaused = false;
 	}
 }
