@@ -46,6 +46,8 @@ namespace Host
 			if (server != null)
 			{
 				shell.Touch(to, to);
+				if (CrosshairServe.WaitingServer() == server)
+					return "the tap at " + Where(point) + " was not taken: " + server.playerName + " still waits to serve into the opponent's court";
 				return "served from " + server.playerName + " to " + Where(point);
 			}
 			Crosshair crosshair = Crosshair.GetInstance();

@@ -50,7 +50,7 @@ public class Ball : MonoBehaviour
 	bool rallyLive;
 	bool swingStarted;
 	bool spiked;
-	float prevZ;
+	float prevZ, prevY;
 	Dictionary<string, object> lastHitParams = new Dictionary<string, object>();
 
 	void Awake() {
@@ -79,6 +79,7 @@ public class Ball : MonoBehaviour
 		swingStarted = false;
 		playerReadyToPlay = null;
 		prevZ = transform.position.z;
+		prevY = transform.position.y;
 		target = Ground(transform.position);
 	}
 
@@ -116,6 +117,7 @@ public class Ball : MonoBehaviour
 		bounceSpot.transform.position = target;
 		if (isOnGround) {
 			prevZ = pos.z;
+			prevY = pos.y;
 			return;
 		}
 		CheckNet();
@@ -124,18 +126,21 @@ public class Ball : MonoBehaviour
 			Bounce();
 		}
 		prevZ = transform.position.z;
+		prevY = transform.position.y;
 	}
 
 	/// <summary>
-	/// A ball crossing the net's plane below its top edge, between the antennas, drops back on the
-	/// hitter's side and nobody plays it.
+	/// A ball crossing the net's plane below its top edge (its height where it crossed, between
+	/// this frame and the last), between the antennas, drops back on the hitter's side and nobody
+	/// plays it.
 	/// </summary>
 	void CheckNet() {
 		Vector3 pos = transform.position;
 		if (IsBlocked || prevZ * pos.z > 0 || prevZ == pos.z) {
 			return;
 		}
-		if (pos.y >= Court.NET_HEIGHT || Mathf.Abs(pos.x) > Court.HALF_WIDTH + 0.5f) {
+		float crossY = Mathf.Lerp(prevY, pos.y, prevZ / (prevZ - pos.z));
+		if (crossY >= Court.NET_HEIGHT || Mathf.Abs(pos.x) > Court.HALF_WIDTH + 0.5f) {
 			return;
 		}
 		float side = Mathf.Sign(body.velocity.z);
@@ -149,14 +154,14 @@ public class Ball : MonoBehaviour
 
 	/// <summary>
 	/// The registered player starts his swing half a second before the ball reaches his hitting
-	/// height, and plays it from there on if he is within reach and has his shot (touched).
+	/// height, once it is on his side, and plays it from there on if he is within reach and has his shot (touched).
 	/// </summary>
 	void CheckHit() {
 		Player p = playerReadyToPlay;
 		if (p == null || p.State == PlayerState.BLOCKING) {
 			return;
 		}
-		if (!swingStarted && TimeLeftToHit() <= 0.5f) {
+		if (!swingStarted && TimeLeftToHit() <= 0.5f && transform.position.z * p.transform.position.z > 0) {
 			swingStarted = true;
 			p.SetAnimation(SwingAnimation(p));
 		}
@@ -323,6 +328,7 @@ public class Ball : MonoBehaviour
 		swingStarted = false;
 		Vector3 from = transform.position;
 		prevZ = from.z;
+		prevY = from.y;
 		spiked = !serve && !blocked && from.y >= 2.5f && from.z * aim.z < 0;
 		body.velocity = LaunchVelocity(from, aim, angle, quality, serve, blocked);
 		target = LandingPoint(from, body.velocity);

@@ -111,7 +111,7 @@ public static class MatchLogic
 			return;
 		}
 		Events.OnEvent(EventName.MATCH_ENDED, MatchResultDictionary());
-		string title = TextManager.Get(playerSets == 3 ? "ZWYCIĘSTWO" : "MATCH").ToUpper();
+		string title = TextManager.Get(playerSets == 3 ? "ZWYCIĘSTWO" : "PORAŻKA").ToUpper();
 		GameManager.ShowGameFinishedModal(ScoreInTeamOrder(playerSets, opponentSets), title, teamA, teamB);
 	}
 

@@ -97,6 +97,8 @@ namespace Game.Tests
 			Assert.Equal(5, GameControl.matchSummaryData.numOfSetsPlayed);
 			Assert.Equal(new[] { 10, 10, 6, 6, 6 }, GameControl.matchSummaryData.teamASetsResult);
 			Assert.Equal(8, GameControl.matchSummaryData.teamBSetsResult[4]);
+			shell.Frames(1);
+			Assert.Contains("DEFEAT", GuiLabels());
 		}
 
 		[Fact]
@@ -243,6 +245,46 @@ namespace Game.Tests
 			// The block was up before the spike was hit.
 			Assert.Equal(PlayerState.BLOCKING, recorder.watchedStates[block - 1]);
 			Assert.Equal(1, blocker.Stats.getBlockAttempt(1));
+		}
+
+		/// <summary>A ball at height y just short of the net, falling fast, that is past the net's plane after one frame: is it still on the far side?</summary>
+		bool PassesNet(float y)
+		{
+			Ball ball = Team.ball;
+			ball.transform.position = new Vector3(0, y, -0.1f);
+			ball.Reset();
+			ball.GetComponent<Rigidbody>().velocity = new Vector3(0, -9, 12);
+			shell.Frames(1);
+			return ball.transform.position.z > 0;
+		}
+
+		[Fact]
+		public void NetStopsOnlyABallCrossingItsPlaneBelowTheTop()
+		{
+			StartQuickMatch();
+			// Above the net's top where it crosses, below it at the frame's end.
+			Assert.True(PassesNet(2.55f));
+			Assert.False(PassesNet(2.45f));
+		}
+
+		[Fact]
+		public void OpponentDoesNotBlockItsOwnServe()
+		{
+			StartQuickMatch();
+			Player receiver = Team.players[1];
+			HitRecorder recorder = new HitRecorder { watched = receiver };
+			Events.AddListener(EventName.PLAYER_HIT, recorder);
+			Ball.ModifyParams(true, Player.NULL, 0.8f, new Vector3(receiver.x, 0, receiver.y));
+			Place(Opponent.players[1], new Vector3(-0.5f, 0.1f, 1f));
+			OtherTeam.Serve();
+			// The player aims his receiver's touch into the opponent's court while the serve is still over there.
+			Assert.StartsWith("aimed", Run("aim 0 5"));
+			Run("wait 2");
+			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+
+			// The serve's next touch is the receiver's: the server's own front row does not block it.
+			Assert.False((bool)recorder.hits[1]["isBlocked"]);
+			Assert.Same(receiver, recorder.hits[1]["player"]);
 		}
 	}
 }
