@@ -69,11 +69,12 @@ public static class GameControl
 	}
 
 	/// <summary>
-	/// Team A is the player's, team B the computer's.
+	/// Team A is the player's, team B the computer's. A fresh quick match replaces the saved one.
 	/// </summary>
 	public static void CreateQuickMatch(Match match)
 	{
 		quickMatch = match;
+		MatchSerializer.DeleteSavedQuickMatch();
 	}
 
 	public static void ResumeQuickMatch(Match match)

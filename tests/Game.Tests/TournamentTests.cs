@@ -289,5 +289,52 @@ namespace Game.Tests
 			}
 			Assert.Equal(6, rows);
 		}
+		[Fact]
+		public void DecliningTheSavedQuickMatchStartsTheChosenOneAndYesResumesIt()
+		{
+			Load("MainMenuScene");
+			SetOwned(true, "superpack1");
+			try
+			{
+				PlayerPrefs.SetInt("PlayerSawTutorial", 1);
+				// Poland vs Australia with sets to 10, saved at 0:1.
+				TeamsDataXMLLoader loader = new TeamsDataXMLLoader();
+				loader.LoadTeamsDataFromXML();
+				GameControl.currentGameType = GameType.QuickMatch;
+				GameControl.CreateQuickMatch(new Match { teamA = loader.teamsList.Find(t => t.id == 1), teamB = loader.teamsList.Find(t => t.state == "Australia") });
+				GameControl.playerTeamId = 1;
+				GameControl.setLength = 10;
+				GameControl.ChangeBallMaterialTo(1);
+				Load("Match");
+				MatchLogic.PointScored(OtherTeam.GetInstance(), OtherTeam.GetInstance().players[0], LastScore.ATTACK);
+				Run("click PauseBtn");
+				Assert.EndsWith("-> scene MainMenuScene", Run("click SaveAndExitBtn"));
+
+				Run("tap QuickMatchBtn");
+				Assert.EndsWith("-> scene Match", Run("gui popup_yes_en"));
+				Assert.Equal(new[] { 0, 1, 10 }, new[] { MatchLogic.PlayerScore, MatchLogic.OpponentScore, GameControl.setLength });
+				Run("click PauseBtn");
+				Run("click SaveAndExitBtn");
+
+				Run("tap QuickMatchBtn");
+				Assert.EndsWith("-> scene DifficultyScene", Run("gui popup_no_en"));
+				Run("tap EasyBtn");
+				Run("gui " + TextManager.Get("REALISTYCZNY"));
+				Run("tap SelectBtn");
+				Run("tap NextBtn");
+				string computer = Find<GUIText>("TeamName").text;
+				Assert.NotEqual("Australia", computer);
+				Run("tap SelectBtn");
+				Assert.EndsWith("-> scene Match", Run("tap Button"));
+				Run("click PauseBtn");
+
+				Assert.Equal(computer.ToUpper(), Find<UnityEngine.UI.Text>("Team2PauseText").text);
+				Assert.Equal(new[] { 0, 0, 25 }, new[] { MatchLogic.PlayerScore, MatchLogic.OpponentScore, GameControl.setLength });
+			}
+			finally
+			{
+				SetOwned(false, "superpack1");
+			}
+		}
 	}
 }
