@@ -26,9 +26,7 @@ namespace Polenter.Serialization
 			DateParseHandling = DateParseHandling.None,
 			ContractResolver = new PropertiesResolver()
 		};
-		readonly bool binary;
-
-		public SharpSerializer(bool binary) { this.binary = binary; }
+		public SharpSerializer(bool binary) { }
 
 		public void Serialize(object data, Stream stream)
 		{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static event Action AfterUpdate;
 
 		public static void RegisterScene(string name, Action builder) { builders[name] = builder; }
-		public static bool HasScene(string name) { return builders.ContainsKey(name); }
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 		public static IEnumerable<GameObject> ActiveObjects() { return objects.Where(o => o.activeInHierarchy).ToList(); }
@@ -264,8 +263,6 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal readonly IEnumerator root;
-		internal readonly string methodName;
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waiting;
@@ -276,10 +273,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			root = routine;
 			stack.Push(routine);
-			string typeName = routine.GetType().Name;
-			methodName = typeName.StartsWith("<") ? typeName.Substring(1, typeName.IndexOf('>') - 1) : typeName;
 		}
 
 		internal void Stop() { done = true; }

@@ -98,7 +98,6 @@ namespace UnityEngine
 		}
 
 		public static bool Button(Rect r, string text) { return Button(r, text, null); }
-		public static bool Button(Rect r, Texture image) { return Button(r, "", new GUIStyle { normal = { background = image as Texture2D } }); }
 		public static bool Button(Rect r, string text, GUIStyle style)
 		{
 			string name = ButtonName(text, style);

@@ -164,8 +164,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool useGravity = true;
-		public bool isKinematic;
 
 		public void AddTorque(float x, float y, float z) { angularVelocity += new Vector3(x, y, z); }
 
@@ -175,8 +173,7 @@ namespace UnityEngine
 			foreach (GameObject go in EngineHost.ActiveObjects())
 				foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
 				{
-					if (rb.isKinematic) continue;
-					if (rb.useGravity) rb.velocity += Physics.gravity * dt;
+					rb.velocity += Physics.gravity * dt;
 					rb.transform.position += rb.velocity * dt;
 				}
 		}
@@ -189,9 +186,8 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		readonly Dictionary<(int, int), Color> pixels = new Dictionary<(int, int), Color>();
 		public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
-		public void SetPixel(int x, int y, Color c) { pixels[(x, y)] = c; }
+		public void SetPixel(int x, int y, Color c) { }
 		public void Apply() { }
 	}
 
@@ -212,12 +208,11 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 		public Material(string name) { this.name = name; }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
-		public void SetColor(string property, Color value) { properties[property] = value; if (property == "_Color") color = value; }
-		public void SetFloat(string property, float value) { properties[property] = value; }
-		public void SetTexture(string property, Texture value) { properties[property] = value; if (property == "_MainTex") mainTexture = value; }
+		public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
+		public void SetFloat(string property, float value) { }
+		public void SetTexture(string property, Texture value) { if (property == "_MainTex") mainTexture = value; }
 	}
 
 	public class Renderer : Component

@@ -109,7 +109,7 @@ namespace UnityEngine
 	{
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static bool mouseDown, mouseUp, mouseHeld;
+		static bool mouseDown, mouseUp;
 		public static bool multiTouchEnabled = true;
 		public static Vector3 mousePosition { get; private set; }
 		public static string inputString { get; private set; } = "";
@@ -130,7 +130,6 @@ namespace UnityEngine
 			mousePosition = new Vector3(position.x, position.y, 0);
 			mouseDown = phase == TouchPhase.Began;
 			mouseUp = phase == TouchPhase.Ended || phase == TouchPhase.Canceled;
-			mouseHeld = !mouseUp;
 		}
 		/// <summary>A key pressed and released: down on the next frame, up on the one after.</summary>
 		public static void FeedKeyDown(KeyCode key) { down.Add(key); }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The data files through their loaders: texts, teams and player names.</summary>
+	/// <summary>The data files through their loaders (texts, teams and player names) and the stored settings.</summary>
 	public class DataTests : TestKit
 	{
 		static string InputText(string name) { return Find<InputField>(name).text; }
@@ -84,6 +84,33 @@ namespace Game.Tests
 			Assert.Equal("Benedetti", InputText("Player1"));
 			Assert.Equal("Benedetti", PlayerNamesLoader.NamesForCountry("Argentyna")[0]);
 			Assert.Null(GameObject.Find("Popup"));
+		}
+		[Fact]
+		public void SoundButtonSilencesMusicAndClicksAndTheChoiceOutlivesARestart()
+		{
+			Load("MainMenuScene");
+			BackgroundMusic music = Object.FindObjectOfType<BackgroundMusic>();
+			Assert.True(music.audioSrc.isPlaying);
+			Run("tap SoundBtn");
+			Run("wait 2.5");
+			Assert.Equal("MainMenuScene/soundOff", Find<SpriteRenderer>("SoundBtn").sprite.name);
+			Assert.False(music.audioSrc.isPlaying);
+
+			// A new run: the kept sound objects are made again from the stored choice.
+			Object.Destroy(music.gameObject);
+			Object.Destroy(Object.FindObjectOfType<SoundManager>().gameObject);
+			Load("MainMenuScene");
+			Assert.Equal("MainMenuScene/soundOff", Find<SpriteRenderer>("SoundBtn").sprite.name);
+			Assert.False(Object.FindObjectOfType<BackgroundMusic>().audioSrc.isPlaying);
+			StringWriter log = new StringWriter();
+			System.IO.TextWriter stderr = System.Console.Error;
+			System.Console.SetError(log);
+			try { Run("tap SoundBtn"); }
+			finally { System.Console.SetError(stderr); }
+			// The tap's own click came before sound went back on.
+			Assert.DoesNotContain("btnClick", log.ToString());
+			Assert.Equal("MainMenuScene/soundOn", Find<SpriteRenderer>("SoundBtn").sprite.name);
+			Assert.True(Object.FindObjectOfType<BackgroundMusic>().audioSrc.isPlaying);
 		}
 	}
 }

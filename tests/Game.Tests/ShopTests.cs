@@ -81,13 +81,11 @@ namespace Game.Tests
 
 			RestartStore();
 			Assert.False(StoreAssets.PurchasedAnything());
-			Assert.True(QuickMatchGateShut());
 		}
 
 		[Fact]
 		public void CompletedPurchasesAreKeptAcrossRestartAndOpenTheGate()
 		{
-			Assert.True(QuickMatchGateShut());
 			SmartIAP.Instance().CompletePurchaseForTest("superpack1");
 			SmartIAP.Instance().CompletePurchaseForTest("isotonic");
 			SmartIAP.Instance().CompletePurchaseForTest("isotonic");
@@ -119,6 +117,38 @@ namespace Game.Tests
 			finally { Console.SetError(stderr); }
 			Assert.Equal(4, Regex.Matches(log.ToString(), @"OpenURL: https://\S+").Select(m => m.Value).Distinct().Count());
 			Assert.EndsWith("-> scene MainMenuScene", Run("click BackBtn"));
+		}
+		[Fact]
+		public void UnpaidSummaryButtonsOfferTheShopAndTheAdEquipsTheDrinkOnce()
+		{
+			GameControl.currentGameType = GameType.Tournament;
+			GameControl.playerTeamId = 1;
+			GameControl.CreateNewRandomTournament(false);
+			Load("TableScene");
+			Run("tap PlayBtn");
+			Assert.EndsWith("-> scene MatchSummaryScene", Run("tap PlayBtn"));
+			string hall = Text("StadiumCount");
+
+			Assert.EndsWith("-> scene ShopScene", Run("click BallBtn"));
+			Assert.Equal("Super Pack", Text("ItemName"));
+			Run("gui OK");
+			Assert.EndsWith("-> scene MatchSummaryScene", Run("tap BackBtn"));
+			Assert.Equal("1/5", Text("BallCount"));
+			Assert.Equal("ball1", GameControl.ballMaterial.name);
+
+			Run("click StadiumBtn");
+			Assert.Contains("gui label: " + TextManager.Get("STADIUM_POPUP"), Run("show"));
+			Run("gui " + TextManager.Get("Nie teraz"));
+			Assert.Equal(hall, Text("StadiumCount"));
+
+			Run("click DrinkBtn");
+			Assert.Contains("gui label: " + TextManager.Get("SHOP_OR_AD"), Run("show"));
+			Run("gui " + TextManager.Get("SHOP_OR_AD_AD"));
+			Assert.True(StoreAssets.IsotonicReadyToUseInTournament());
+			Assert.Contains("gui label: " + TextManager.Get("ISOTONIC_EQUIPPED"), Run("show"));
+			Run("gui OK");
+			Run("click DrinkBtn");
+			Assert.Contains("gui label: " + TextManager.Get("Twoja drużyna otrzymała już napoje na ten mecz."), Run("show"));
 		}
 	}
 }

@@ -113,9 +113,7 @@ namespace Game.Tests
 			Assert.Equal(match.TeamsGroupName(), group);
 			Assert.Contains("gui label: Poland", Run("show"));
 			Run("tap Button");
-			// The Match scene's builder comes with the match's own work.
-			if (EngineHost.HasScene("Match"))
-				Assert.Equal("Match", Scene());
+			Assert.Equal("Match", Scene());
 		}
 
 		[Fact]
