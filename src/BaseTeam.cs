@@ -296,10 +296,11 @@ public class BaseTeam : MonoBehaviour, EventListener
 	}
 
 	/// <summary>
-	/// The front-row players within 2 m (across) of the ball jump to block; not against a serve.
+	/// The front-row players within 2 m (across) of the ball jump to block; not against a serve,
+	/// nor against a ball their own team has just played.
 	/// </summary>
 	public void _Block() {
-		if (Ball.IsServed) {
+		if (Ball.IsServed || ballHits > 0) {
 			return;
 		}
 		bool started = false;

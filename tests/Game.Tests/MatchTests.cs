@@ -286,5 +286,26 @@ namespace Game.Tests
 			Assert.False((bool)recorder.hits[1]["isBlocked"]);
 			Assert.Same(receiver, recorder.hits[1]["player"]);
 		}
+		[Fact]
+		public void OpponentDoesNotBlockItsOwnSet()
+		{
+			StartQuickMatch();
+			Player setter = Opponent.players[4];
+			HitRecorder recorder = new HitRecorder { watched = setter };
+			Events.AddListener(EventName.PLAYER_HIT, recorder);
+			// One front-row player stands on the ball's path, the other where it comes down (he plays it next).
+			Place(Opponent.players[1], new Vector3(0.3f, 0.1f, 1.5f));
+			Place(Opponent.players[2], new Vector3(-0.5f, 0.1f, 0.9f));
+			// The opponent's touch sends the ball toward the net over x = 0, on its own side.
+			Team.ball.transform.position = new Vector3(0, 2, 1.5f);
+			Team.ball.Reset();
+			Ball.ModifyParams(true, 20f, 0.8f, new Vector3(0, 0, 0.6f));
+			Ball.PlayerReadyToPlay(setter);
+			Ball.Play(false);
+			Run("wait 2");
+			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+
+			Assert.DoesNotContain(recorder.hits, h => (bool)h["isBlocked"]);
+		}
 	}
 }
