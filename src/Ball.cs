@@ -50,7 +50,7 @@ public class Ball : MonoBehaviour
 	bool rallyLive;
 	bool swingStarted;
 	bool spiked;
-	float prevZ, prevY;
+	Vector3 prevPos;
 	Dictionary<string, object> lastHitParams = new Dictionary<string, object>();
 
 	void Awake() {
@@ -78,8 +78,7 @@ public class Ball : MonoBehaviour
 		rallyLive = false;
 		swingStarted = false;
 		playerReadyToPlay = null;
-		prevZ = transform.position.z;
-		prevY = transform.position.y;
+		prevPos = transform.position;
 		target = Ground(transform.position);
 	}
 
@@ -116,8 +115,7 @@ public class Ball : MonoBehaviour
 		ballPos.Set(pos.x, pos.z);
 		bounceSpot.transform.position = target;
 		if (isOnGround) {
-			prevZ = pos.z;
-			prevY = pos.y;
+			prevPos = pos;
 			return;
 		}
 		CheckNet();
@@ -125,8 +123,7 @@ public class Ball : MonoBehaviour
 		if (transform.position.y <= RADIUS) {
 			Bounce();
 		}
-		prevZ = transform.position.z;
-		prevY = transform.position.y;
+		prevPos = transform.position;
 	}
 
 	/// <summary>
@@ -136,10 +133,10 @@ public class Ball : MonoBehaviour
 	/// </summary>
 	void CheckNet() {
 		Vector3 pos = transform.position;
-		if (IsBlocked || prevZ * pos.z > 0 || prevZ == pos.z) {
+		if (IsBlocked || prevPos.z * pos.z > 0 || prevPos.z == pos.z) {
 			return;
 		}
-		float crossY = Mathf.Lerp(prevY, pos.y, prevZ / (prevZ - pos.z));
+		float crossY = Mathf.Lerp(prevPos.y, pos.y, prevPos.z / (prevPos.z - pos.z));
 		if (crossY >= Court.NET_HEIGHT || Mathf.Abs(pos.x) > Court.HALF_WIDTH + 0.5f) {
 			return;
 		}
@@ -154,7 +151,8 @@ public class Ball : MonoBehaviour
 
 	/// <summary>
 	/// The registered player starts his swing half a second before the ball reaches his hitting
-	/// height, once it is on his side, and plays it from there on if he is within reach and has his shot (touched).
+	/// height, once it is on his side, and plays it from there on if he is within reach and has
+	/// his shot (touched).
 	/// </summary>
 	void CheckHit() {
 		Player p = playerReadyToPlay;
@@ -327,8 +325,7 @@ public class Ball : MonoBehaviour
 		holder = null;
 		swingStarted = false;
 		Vector3 from = transform.position;
-		prevZ = from.z;
-		prevY = from.y;
+		prevPos = from;
 		spiked = !serve && !blocked && from.y >= 2.5f && from.z * aim.z < 0;
 		body.velocity = LaunchVelocity(from, aim, angle, quality, serve, blocked);
 		target = LandingPoint(from, body.velocity);
