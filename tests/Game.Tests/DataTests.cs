@@ -102,13 +102,8 @@ namespace Game.Tests
 			Load("MainMenuScene");
 			Assert.Equal("MainMenuScene/soundOff", Find<SpriteRenderer>("SoundBtn").sprite.name);
 			Assert.False(Object.FindObjectOfType<BackgroundMusic>().audioSrc.isPlaying);
-			StringWriter log = new StringWriter();
-			System.IO.TextWriter stderr = System.Console.Error;
-			System.Console.SetError(log);
-			try { Run("tap SoundBtn"); }
-			finally { System.Console.SetError(stderr); }
 			// The tap's own click came before sound went back on.
-			Assert.DoesNotContain("btnClick", log.ToString());
+			Assert.DoesNotContain("btnClick", LogOf(() => Run("tap SoundBtn")));
 			Assert.Equal("MainMenuScene/soundOn", Find<SpriteRenderer>("SoundBtn").sprite.name);
 			Assert.True(Object.FindObjectOfType<BackgroundMusic>().audioSrc.isPlaying);
 		}

@@ -106,16 +106,12 @@ namespace Game.Tests
 		{
 			Load("MainMenuScene");
 			Run("click MoreGamesBtn");
-			StringWriter log = new StringWriter();
-			TextWriter stderr = Console.Error;
-			Console.SetError(log);
-			try
+			string log = LogOf(() =>
 			{
 				foreach (string game in new[] { "Defense39", "AnotherDream", "Bomber", "TappingDots" })
 					Run("click " + game);
-			}
-			finally { Console.SetError(stderr); }
-			Assert.Equal(4, Regex.Matches(log.ToString(), @"OpenURL: https://\S+").Select(m => m.Value).Distinct().Count());
+			});
+			Assert.Equal(4, Regex.Matches(log, @"OpenURL: https://\S+").Select(m => m.Value).Distinct().Count());
 			Assert.EndsWith("-> scene MainMenuScene", Run("click BackBtn"));
 		}
 		[Fact]

@@ -41,6 +41,17 @@ namespace Game.Tests
 			return shell.Run(command);
 		}
 
+		/// <summary>What the game logs (to standard error: sounds played, links opened) while run runs.</summary>
+		protected static string LogOf(Action run)
+		{
+			StringWriter log = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(log);
+			try { run(); }
+			finally { Console.SetError(stderr); }
+			return log.ToString();
+		}
+
 		protected static T Find<T>(string name) where T : Component
 		{
 			GameObject go = GameObject.Find(name);
