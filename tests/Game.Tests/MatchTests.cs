@@ -21,6 +21,16 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The hits made while play runs.</summary>
+		static HitRecorder RecordHits(Player watched, System.Action play)
+		{
+			HitRecorder recorder = new HitRecorder { watched = watched };
+			Events.AddListener(EventName.PLAYER_HIT, recorder);
+			play();
+			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+			return recorder;
+		}
+
 		static PlayerTeam Team { get { return PlayerTeam.GetInstance(); } }
 		static OtherTeam Opponent { get { return OtherTeam.GetInstance(); } }
 
@@ -231,13 +241,14 @@ namespace Game.Tests
 		{
 			StartQuickMatch();
 			Player blocker = Opponent.players[1];
-			HitRecorder recorder = new HitRecorder { watched = blocker };
-			Events.AddListener(EventName.PLAYER_HIT, recorder);
-			Player attacker = SetUpAttack();
-			Place(blocker, new Vector3(0, 0.1f, 0.9f));
-			Run("aim 0 5");
-			Run("wait 2");
-			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+			Player attacker = null;
+			HitRecorder recorder = RecordHits(blocker, () =>
+			{
+				attacker = SetUpAttack();
+				Place(blocker, new Vector3(0, 0.1f, 0.9f));
+				Run("aim 0 5");
+				Run("wait 2");
+			});
 
 			int block = recorder.hits.FindIndex(h => (bool)h["isBlocked"]);
 			Assert.Same(blocker, recorder.hits[block]["player"]);
@@ -272,15 +283,15 @@ namespace Game.Tests
 		{
 			StartQuickMatch();
 			Player receiver = Team.players[1];
-			HitRecorder recorder = new HitRecorder { watched = receiver };
-			Events.AddListener(EventName.PLAYER_HIT, recorder);
-			Ball.ModifyParams(true, Player.NULL, 0.8f, new Vector3(receiver.x, 0, receiver.y));
-			Place(Opponent.players[1], new Vector3(-0.5f, 0.1f, 1f));
-			OtherTeam.Serve();
-			// The player aims his receiver's touch into the opponent's court while the serve is still over there.
-			Assert.StartsWith("aimed", Run("aim 0 5"));
-			Run("wait 2");
-			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+			HitRecorder recorder = RecordHits(receiver, () =>
+			{
+				Ball.ModifyParams(true, Player.NULL, 0.8f, new Vector3(receiver.x, 0, receiver.y));
+				Place(Opponent.players[1], new Vector3(-0.5f, 0.1f, 1f));
+				OtherTeam.Serve();
+				// The player aims his receiver's touch into the opponent's court while the serve is still over there.
+				Assert.StartsWith("aimed", Run("aim 0 5"));
+				Run("wait 2");
+			});
 
 			// The serve's next touch is the receiver's: the server's own front row does not block it.
 			Assert.False((bool)recorder.hits[1]["isBlocked"]);
@@ -291,19 +302,19 @@ namespace Game.Tests
 		{
 			StartQuickMatch();
 			Player setter = Opponent.players[4];
-			HitRecorder recorder = new HitRecorder { watched = setter };
-			Events.AddListener(EventName.PLAYER_HIT, recorder);
-			// One front-row player stands on the ball's path, the other where it comes down (he plays it next).
-			Place(Opponent.players[1], new Vector3(0.3f, 0.1f, 1.5f));
-			Place(Opponent.players[2], new Vector3(-0.5f, 0.1f, 0.9f));
-			// The opponent's touch sends the ball toward the net over x = 0, on its own side.
-			Team.ball.transform.position = new Vector3(0, 2, 1.5f);
-			Team.ball.Reset();
-			Ball.ModifyParams(true, 20f, 0.8f, new Vector3(0, 0, 0.6f));
-			Ball.PlayerReadyToPlay(setter);
-			Ball.Play(false);
-			Run("wait 2");
-			Events.RemoveListener(EventName.PLAYER_HIT, recorder);
+			HitRecorder recorder = RecordHits(setter, () =>
+			{
+				// One front-row player stands on the ball's path, the other where it comes down (he plays it next).
+				Place(Opponent.players[1], new Vector3(0.3f, 0.1f, 1.5f));
+				Place(Opponent.players[2], new Vector3(-0.5f, 0.1f, 0.9f));
+				// The opponent's touch sends the ball toward the net over x = 0, on its own side.
+				Team.ball.transform.position = new Vector3(0, 2, 1.5f);
+				Team.ball.Reset();
+				Ball.ModifyParams(true, 20f, 0.8f, new Vector3(0, 0, 0.6f));
+				Ball.PlayerReadyToPlay(setter);
+				Ball.Play(false);
+				Run("wait 2");
+			});
 
 			Assert.DoesNotContain(recorder.hits, h => (bool)h["isBlocked"]);
 		}
