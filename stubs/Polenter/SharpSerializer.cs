@@ -1,5 +1,5 @@
 // Stand-in for Polenter's SharpSerializer (not the library itself): it hands the work to
-// Newtonsoft.Json and writes UTF-8 JSON in both modes (the binary flag is kept but changes nothing,
+// Newtonsoft.Json and writes UTF-8 JSON in both modes (the binary flag is accepted but changes nothing,
 // so files written by the real library cannot be read). Like the library it stores public instance
 // properties with both a public getter and setter (no fields, no indexers), keeps type names
 // ("Type, Assembly"), and keeps the exact type of values held in object-typed slots, so a boxed int
