@@ -61,9 +61,9 @@ public class BiDictionary<TFirst, TSecond>
 	public void RemoveKeys(TFirst first)
 	{
 		TSecond second = default(TSecond);
-		// For a missing key, second stays default, so the reverse map removes whatever is stored
-		// under the default value.
-		TryGetByFirst(first, out second);
+		// A missing key leaves both maps as they are.
+		if (!TryGetByFirst(first, out second))
+			return;
 		
 		firstToSecond.Remove(first);
 		secondToFirst.Remove(second);

@@ -103,8 +103,8 @@ public class Func : MonoBehaviour {
             for (int i = end; i > start; i -= 2, i++)
             {
 
-                // at a space: remove any initial space and append the rest as a line
-                if (Char.IsWhiteSpace(txt, i))
+                // at a space after some text: remove any initial space and append the rest as a line
+                if (Char.IsWhiteSpace(txt, i) && txt.Substring(start, i - start).Trim().Length > 0)
                 {
 
                     // Leading whitespace of the new line is skipped, including the space the
@@ -132,6 +132,17 @@ public class Func : MonoBehaviour {
                         ;
                     result.AppendLine(txt.Substring(start));
                     done = true;
+                    break;
+                }
+                else if (i == start + 1)
+                {
+
+                    // No space in the window ends a word: the word is longer than the line, so it
+                    // is cut at the window's end and the next window starts right after it.
+                    for (; start < end && Char.IsWhiteSpace(txt, start); ++start)
+                        ;
+                    result.AppendLine(txt.Substring(start, end - start + 1));
+                    start = end + 1;
                     break;
                 }
             }

@@ -195,7 +195,6 @@ public class GameManager : MonoBehaviour, EventListener {
 		textStyle.fontSize = (int)(30 * ScreenInfo.GuiFontFactor);
 
 		styleMatchFinished = new GUIStyle();
-		styleMatchFinished.active.background = tex03;
 		styleMatchFinished.alignment = TextAnchor.MiddleCenter;
 		styleMatchFinished.normal.textColor = colBlue;
 		styleMatchFinished.active.textColor = Color.black;
@@ -209,6 +208,7 @@ public class GameManager : MonoBehaviour, EventListener {
 		tex03 = new Texture2D(1,1);
 		tex03.SetPixel(0,0,new Color(0f,0f,0f,0.3f));
 		tex03.Apply();
+		styleMatchFinished.active.background = tex03;
 
 		style = new GUIStyle();
 		style2 = new GUIStyle();
@@ -548,7 +548,7 @@ public class GameManager : MonoBehaviour, EventListener {
 		}
 
 		//ball spawning
-		nextBallIn -= Time.deltaTime * Time.timeScale;
+		nextBallIn -= Time.deltaTime;
 		if (nextBallIn < 0 && !ball.gameObject.activeSelf && !isTutorial) {
 			ball.gameObject.SetActive(true);
 			ball.Reset();
@@ -886,8 +886,6 @@ public class GameManager : MonoBehaviour, EventListener {
 		if (pause) {
 			return;
 		}
-
-		ShowPauseMenu();
 
 		if (!AdsManager.IsRendering) {
 			ShowPauseMenu();

@@ -168,10 +168,14 @@ public class MainMenuButtons : TouchLogic
 		color1.a = 1f;
 		sr.material.color = color1;
 
-		sr = GameObject.Find ("LanguageBtn").GetComponent<SpriteRenderer>();
-		Color color2 = sr.material.color;
-		color2.a = 1f;
-		sr.material.color = color2;
+		// Plus builds hide the language button in Start, and Find does not see inactive objects.
+		if (!PELLATRAManager.BUILD_FOR_PLUS)
+		{
+			sr = GameObject.Find ("LanguageBtn").GetComponent<SpriteRenderer>();
+			Color color2 = sr.material.color;
+			color2.a = 1f;
+			sr.material.color = color2;
+		}
 
 		sr = GameObject.Find ("EditBtn").GetComponent<SpriteRenderer>();
 		Color color3 = sr.material.color;

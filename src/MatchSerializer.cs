@@ -81,10 +81,10 @@ public class MatchSerializer : MonoBehaviour
 		if(File.Exists(Application.persistentDataPath + "/QuickMatchData.bin"))
 		{
 			SharpSerializer deserializer = new SharpSerializer(true);
-			FileStream file = File.Open(Application.persistentDataPath + "/QuickMatchData.bin", FileMode.Open);
-			
-			MatchData matchData = (MatchData)deserializer.Deserialize(file);
-			file.Close();
+			MatchData matchData;
+			// The file is closed even when a broken save makes Deserialize throw.
+			using(FileStream file = File.Open(Application.persistentDataPath + "/QuickMatchData.bin", FileMode.Open))
+				matchData = (MatchData)deserializer.Deserialize(file);
 
 			if(matchData==null)
 				return null;
@@ -116,10 +116,10 @@ public class MatchSerializer : MonoBehaviour
 		if(File.Exists(Application.persistentDataPath + "/TournamentMatchData.bin"))
 		{
 			SharpSerializer deserializer = new SharpSerializer(true);
-			FileStream file = File.Open(Application.persistentDataPath + "/TournamentMatchData.bin", FileMode.Open);
-			
-			MatchData matchData = (MatchData)deserializer.Deserialize(file);
-			file.Close();
+			MatchData matchData;
+			// The file is closed even when a broken save makes Deserialize throw.
+			using(FileStream file = File.Open(Application.persistentDataPath + "/TournamentMatchData.bin", FileMode.Open))
+				matchData = (MatchData)deserializer.Deserialize(file);
 
 			if(matchData==null)
 				return null;
@@ -161,10 +161,10 @@ public class MatchSerializer : MonoBehaviour
 		if(File.Exists(Application.persistentDataPath + "/QuickMatchData.bin"))
 		{
 			SharpSerializer deserializer = new SharpSerializer(true);
-			FileStream file = File.Open(Application.persistentDataPath + "/QuickMatchData.bin", FileMode.Open);
-			
-			MatchData matchData = (MatchData)deserializer.Deserialize(file);
-			file.Close();
+			MatchData matchData;
+			// The file is closed even when a broken save makes Deserialize throw.
+			using(FileStream file = File.Open(Application.persistentDataPath + "/QuickMatchData.bin", FileMode.Open))
+				matchData = (MatchData)deserializer.Deserialize(file);
 			
 			if(matchData==null)
 				return null;

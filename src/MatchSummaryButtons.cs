@@ -34,6 +34,7 @@ public class MatchSummaryButtons : TouchLogic {
 
     Object popUpBackground, popUpGoldBackground, popUpGoldPressedBackground;
     Object francoisOneFont;
+    Texture2D dimTexture;
 
     void Start () {
         // The ball resets to 1 unless the previous scene set DontResetBall, which is set only
@@ -165,11 +166,14 @@ public class MatchSummaryButtons : TouchLogic {
         if (showIsotonicEquippedPopup || showIsotonicJustEquippedPopup || showAdPopup || showStadiumPopup)
         {
             touchEnabled = false;
-            // A new dim texture is created on every OnGUI call while a popup is open.
-            Texture2D t = new Texture2D(1, 1);
-            t.SetPixel(0, 0, new Color(0, 0, 0, .5f));
-            t.Apply();
-            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), t);
+            // The dim texture is made on the first popup and kept for every later OnGUI call.
+            if (dimTexture == null)
+            {
+                dimTexture = new Texture2D(1, 1);
+                dimTexture.SetPixel(0, 0, new Color(0, 0, 0, .5f));
+                dimTexture.Apply();
+            }
+            GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), dimTexture);
             float width = ScreenInfo.GuiWidth * 0.9125f;
             // Height is width times 0.54795, e.g. a 1000 wide GUI gives a 912.5 by 500 popup,
             // centred.

@@ -240,8 +240,8 @@ public class MatchSummaryManager : MonoBehaviour {
 			}
 		}
 		
-		// S opens the statistics panel whether or not the match is finished.
-		if(Input.GetKeyDown(KeyCode.S)){
+		// S opens the statistics panel, as its button does, once the match is finished.
+		if(Input.GetKeyDown(KeyCode.S) && statsBtn.gameObject.activeSelf){
 			StatsBtnPressed();
 		}
 		

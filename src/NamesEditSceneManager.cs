@@ -33,8 +33,7 @@ public class NamesEditSceneManager : MonoBehaviour
 		    || Input.GetKeyUp (KeyCode.Escape)) {
 			BackBtnPressed();
 		}
-		// Input.inputString holds only the characters typed this frame. StopInput reads this value
-		// when editing ends.
+		// Input.inputString holds only the characters typed this frame.
 		inputText = Input.inputString;
 	}
 	
@@ -170,19 +169,18 @@ public class NamesEditSceneManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// On end of edit, if no characters arrived in the last frame, the text held at click time is
-    /// restored. Otherwise the field gets only that frame's characters. Requires InputClick to have
-    /// set ClickInputField first.
+    /// On end of edit, an emptied field gets back the text held at click time. Otherwise the field
+    /// keeps the edited text. Requires InputClick to have set ClickInputField first.
     /// </summary>
     void StopInput(String _input)
     {
-    	if(inputText.Length == 0)
+    	if(_input.Length == 0)
     	{
     		ClickInputField.text = oldtext;
     	}  	
     	else
     	{
-       		ClickInputField.text = inputText;
+       		ClickInputField.text = _input;
     	}
         inputText = string.Empty;
     }

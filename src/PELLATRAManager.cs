@@ -26,6 +26,7 @@ public class PELLATRAManager : MonoBehaviour
 	
 	private Rect rect;
 	private bool showPopup;
+	private Texture2D back;
 	
 	void Awake()
 	{
@@ -50,11 +51,14 @@ public class PELLATRAManager : MonoBehaviour
 	void OnGUI()
 	{
 		if(!showPopup) return;
-		// A new 1x1 half-transparent texture is built on every OnGUI call to dim the whole screen
+		// A 1x1 half-transparent texture, built on the first call and kept, dims the whole screen
 		// behind the window.
-		Texture2D back = new Texture2D(1,1);
-		back.SetPixel(0, 0, new Color(0f, 0f, 0f, 0.5f));
-		back.Apply();
+		if(back == null)
+		{
+			back = new Texture2D(1,1);
+			back.SetPixel(0, 0, new Color(0f, 0f, 0f, 0.5f));
+			back.Apply();
+		}
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), back);
 		
 		float w = ScreenInfo.GuiWidth * 0.9125f;

@@ -182,13 +182,13 @@ public class Player : MonoBehaviour, EventListener {
 			(State == PlayerState.NORMAL || State == PlayerState.CHANGES_DEF_POS) && skeleton.AnimationName != "blok") ||
 			(skeleton.AnimationName != "odbicie_gora" && skeleton.AnimationName != "odbicie_dol" && skeleton.AnimationName != "blok" && skeleton.AnimationName != "scina" && skeleton.AnimationName != "scina+wyskok")) {
 				tr.position += velocity * GameManager.TimeModifier;
-			}
-			// If the step lands inside the other team's half, the z part of the step is undone.
-			// The player can still slide along x but never crosses the net line.
-			if (GetOtherTeam().boundsHalf.Contains(tr.position)) {
-				Vector3 p = tr.position;
-				p.z -= velocity.z;
-				tr.position = p;
+				// If the step lands inside the other team's half, the z part of the step is undone.
+				// The player can still slide along x but never crosses the net line.
+				if (GetOtherTeam().boundsHalf.Contains(tr.position)) {
+					Vector3 p = tr.position;
+					p.z -= velocity.z * GameManager.TimeModifier;
+					tr.position = p;
+				}
 			}
 			isMoving = true;
 			SetAnimation("run");
@@ -375,7 +375,7 @@ public class Player : MonoBehaviour, EventListener {
 			steer *= currentSpeed;
 			Vector3 ans = steer - velocity;
 	
-			LimitSpeed(ans, maxforce);
+			ans = LimitSpeed(ans, maxforce);
 			return ans;
 		} else {
 			tmpv.Set(0,0,0);
@@ -743,10 +743,10 @@ public class Player : MonoBehaviour, EventListener {
 	}
 	
 	public IEnumerator SetTargetPointWithDelay(Vector3 point, float delay) {
-		tmpv1.Set(targetPoint.x, targetPoint.y, targetPoint.z);
+		Vector3 targetBefore = targetPoint;
 		yield return new WaitForSeconds(delay);
 		// The delayed target is applied only if no other target was set while waiting.
-		if (targetPoint == tmpv1) {
+		if (targetPoint == targetBefore) {
 			SetTargetPoint(point);
 		}
 	}

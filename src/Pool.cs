@@ -34,10 +34,10 @@ public abstract class Pool<T>
     /** Adds objects to the pool until it is full. **/
     public void Fill()
     {
-        // Loops to Capacity, which equals initialCapacity here, so a pool built with (20, 20) ends
-        // up with 20 free objects. If max is below the capacity, the extra objects are created but
-        // not kept.
-        for (int i = 0; i < freeObjects.Capacity; i++)
+        // Loops from the objects already held to Capacity, which equals initialCapacity here, so a
+        // pool built with (20, 20) ends up with 20 free objects. If max is below the capacity, the
+        // extra objects are created but not kept.
+        for (int i = freeObjects.Count; i < freeObjects.Capacity; i++)
         {
             Free(NewObject());
         }

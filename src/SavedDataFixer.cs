@@ -14,15 +14,21 @@ public class SavedDataFixer : MonoBehaviour
         if (Application.persistentDataPath != "/data/data/com.valbevo.volleyballchampionship2014/files" &&
             PlayerPrefs.GetString("filesCopied") != "done") {
 
-            String[] files = System.IO.Directory.GetFiles("/data/data/com.valbevo.volleyballchampionship2014/files", "*.*", System.IO.SearchOption.TopDirectoryOnly);
+            // With no old directory there is nothing to move.
+            String[] files = System.IO.Directory.Exists("/data/data/com.valbevo.volleyballchampionship2014/files")
+                ? System.IO.Directory.GetFiles("/data/data/com.valbevo.volleyballchampionship2014/files", "*.*", System.IO.SearchOption.TopDirectoryOnly)
+                : new String[0];
             foreach (string file in files)
             {
                 Debug.Log(file);
-                // If Move throws, for example because the target already exists, Start ends before
-                // the flag is written, so the move is tried again next launch.
-                System.IO.File.Move(file, file.Replace(
+                // A file already present in the new directory is kept, and the old one stays where
+                // it is. If Move throws otherwise, Start ends before the flag is written, so the
+                // move is tried again next launch.
+                string target = file.Replace(
                     "/data/data/com.valbevo.volleyballchampionship2014/files",
-                    Application.persistentDataPath));
+                    Application.persistentDataPath);
+                if (!System.IO.File.Exists(target))
+                    System.IO.File.Move(file, target);
             }
 
             //try load tournament state to check if everything went well
@@ -54,7 +60,7 @@ public class SavedDataFixer : MonoBehaviour
                         tr.gameObject.SetActive(true);
                 }
             }
-            // Written only after every file was moved, so a partial move is retried.
+            // Written only after the loop, so a move that threw is retried.
             PlayerPrefs.SetString("filesCopied", "done");                
         }
     }

@@ -118,8 +118,9 @@ public class SoundManager : MonoBehaviour{
 
         lastAudioSource = src;
 
-        // Waits for the clip length plus the delay before returning the source to the pool.
-        yield return new WaitForSeconds(src.clip.length + delay);
+        // Waits for the clip's playing time at this pitch plus the delay before returning the
+        // source to the pool.
+        yield return new WaitForSeconds(src.clip.length / pitch + delay);
         audioSources.Free(src);
 
         if (lastAudioSource == src) //maybe it was overriden by another sound in the meantime

@@ -324,7 +324,8 @@ public class TeamManager : MonoBehaviour
             {
                 // Do not allow the first click if all substitutions have been made that set.
                 // Do not warn about this if attempting to substitute a non-starting player.
-                if(_team.changesInPlayers == 0 && playerPos < 6)
+                // Swaps still waiting for the next dead ball will each use one of them.
+                if(_team.changesInPlayers <= _team.playersWaitingForChanges.Count && playerPos < 6)
                 {
                     // Only rows 0-5 get this message. Rows from 6 up skip it and fall through to
                     // the checks below.

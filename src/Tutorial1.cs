@@ -22,9 +22,8 @@ public class Tutorial1 : TutorialState, EventListener {
 
     public void Execute() {
         float t = director.StateTime;
-        // The screen opens once, on the first frame that falls between 0.2 and 0.4 seconds of
-        // state time.
-        if (t >= 0.2f && t <= 0.4f && !screen1shown) {
+        // The screen opens once, on the first frame from 0.2 seconds of state time on.
+        if (t >= 0.2f && !screen1shown) {
             director.ShowScreen("DALEJ", null);
             screen1shown = true;
         }

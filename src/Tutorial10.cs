@@ -185,6 +185,7 @@ public class Tutorial10 : TutorialState, EventListener
 		wystawienieDone = false;
 		scina = false;
 		defenseSet = false;
+		blocked = false;
 
 		Ball ball = OtherTeam.GetInstance().ball;
 		ball.gameObject.SetActive (true);

@@ -108,9 +108,8 @@ public class Tutorial8 : TutorialState, EventListener
 	public void Execute ()
 	{
 		float stateTime = director.StateTime;
-		// The 0.2 to 0.4 second window, together with screen1shown, shows the intro screen once
-		// shortly after Init.
-		if(stateTime >= 0.2f && stateTime <= 0.4f && !screen1shown)
+		// From 0.2 seconds on, screen1shown lets the intro screen show once, shortly after Init.
+		if(stateTime >= 0.2f && !screen1shown)
 		{
 			director.ShowScreen("DALEJ", null);
 			screen1shown = true;

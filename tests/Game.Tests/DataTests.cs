@@ -1,7 +1,10 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -42,6 +45,32 @@ namespace Game.Tests
 			Assert.Equal("Polityka prywatności", Find<Text>("PrivacyPolicyText").text);
 			Run("tap LanguageBtn");
 			Assert.Equal("Privacy policy", Find<Text>("PrivacyPolicyText").text);
+			// The old data folder is not on this machine, so there is nothing to move.
+			Assert.Equal("done", PlayerPrefs.GetString("filesCopied"));
+		}
+
+		[Fact]
+		public void PlusBuildHidesTheLanguageButtonAndTheMenuStillTakesTaps()
+		{
+			// The kept text manager is made first, in the test's language.
+			Load("MainMenuScene");
+			PELLATRAManager.BUILD_FOR_PLUS = true;
+			try
+			{
+				Load("MainMenuScene");
+				Assert.Null(GameObject.Find("LanguageBtn"));
+				Assert.Equal("tapped LearnBtn -> scene Tutorial", Run("tap LearnBtn"));
+			}
+			finally { PELLATRAManager.BUILD_FOR_PLUS = false; }
+		}
+
+		[Fact]
+		public void BreakTextEndsWithAWordLongerThanTheLine()
+		{
+			Task<string[]> broken = Task.Run(() => new[] { Func.BreakText("aaa bbbbbbbbbbbb cc", 5), Func.BreakText("aaaa  bbbbbbbbbb", 5) });
+			Assert.True(broken.Wait(5000));
+			Assert.Equal("aaa\nbbbb\nbbbbb\nbbb\ncc\n", broken.Result[0].Replace("\r", ""));
+			Assert.Equal("aaaa\nbbb\nbbbbb\nbb\n", broken.Result[1].Replace("\r", ""));
 		}
 
 		[Fact]
@@ -74,6 +103,14 @@ namespace Game.Tests
 			Assert.Equal("Medina", InputText("Player12"));
 
 			Run("type Player1 Kowalski");
+			// A name typed over earlier frames, its edit ended by a tap elsewhere, is kept too.
+			InputField second = Find<InputField>("Player2");
+			SceneKit.SelectHandlers[second.gameObject](new BaseEventData { selectedObject = second.gameObject });
+			second.text = "Nowak";
+			Input.FeedString("Nowak");
+			shell.Frames(2);
+			second.onEndEdit.Invoke(second.text);
+			Assert.Equal("Nowak", InputText("Player2"));
 			Assert.EndsWith("-> scene MainMenuScene", Run("click BackBtn"));
 			Assert.Equal("Kowalski", PlayerNamesLoader.NamesForCountry("Argentyna")[0]);
 

@@ -165,6 +165,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SwapsWaitingForTheDeadBallUseUpTheSetsLastChanges()
+		{
+			StartQuickMatch();
+			Team.changesInPlayers = 1;
+			foreach (string button in new[] { "PauseBtn", "Team1FlagBtn", "ChangeBtn0", "ChangeBtn6", "ChangeBtn1" })
+				Run("click " + button);
+			Assert.Equal(TextManager.Get("You've used all 6 changes in this set"), Find<UnityEngine.UI.Text>("InfoMessage")?.text);
+			Assert.Equal(1, Team.playersWaitingForChanges.Count);
+		}
+
+		[Fact]
+		public void TargetPutOffDuringABlockIsTakenUpBesideATeammate()
+		{
+			StartQuickMatch();
+			Player p = Team.players[2];
+			Place(Team.players[3], p.transform.position + new Vector3(0.4f, 0, 0));
+			p.SetTargetPoint(p.transform.position + new Vector3(0, 0, -3));
+			Vector3 target = p.transform.position + new Vector3(2, 0, -2);
+			System.Collections.IEnumerator delayed = p.SetTargetPointWithDelay(target, 0.1f);
+			delayed.MoveNext();
+			shell.Frames(1);
+			delayed.MoveNext();
+			Assert.Equal(new[] { target.x, target.z }, new[] { p.targetPoint.x, p.targetPoint.z });
+		}
+
+		[Fact]
 		public void StatsBookAFinishedSetsActionsToItAndRefuseDecrementsAtZero()
 		{
 			Resume(1, 0, 0, 0);

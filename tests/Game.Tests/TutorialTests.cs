@@ -98,5 +98,16 @@ namespace Game.Tests
 			Play("tap LearnBtn", "wait 1", "tap BoardButton", "wait 1.5");
 			Assert.Equal("Tutorial2", Step);
 		}
+
+		[Fact]
+		public void AFailedDefenceAttemptForgetsItsBlock()
+		{
+			Tutorial10 step = new Tutorial10();
+			LoadAt(step);
+			Events.OnEvent(EventName.BLOCK_STARTED, PlayerTeam.GetInstance());
+			// The ball bounced: the attempt starts over, and the next one must block again.
+			step.Reset();
+			Assert.False((bool)typeof(Tutorial10).GetField("blocked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(step));
+		}
 	}
 }
