@@ -97,10 +97,11 @@ public class Func : MonoBehaviour {
 
             }
 
-            // try and find the last space backing up 
+            // try and find the last space backing up (a window of the text's last character alone
+            // reaches the end-of-text case below)
 
 
-            for (int i = end; i > start; i -= 2, i++)
+            for (int i = end; i >= start; i -= 2, i++)
             {
 
                 // at a space after some text: remove any initial space and append the rest as a line

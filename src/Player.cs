@@ -130,9 +130,8 @@ public class Player : MonoBehaviour, EventListener {
 		//player blocking
 		if (state == PlayerState.BLOCKING) {
 			Ball ball = GetTeam().ball;
-			if (Ball.IsBlocked) {
-				return;
-			} else {
+			// Once someone has blocked the ball, the other blockers only wait for the block's end.
+			if (!Ball.IsBlocked) {
 				//ball is close, check height
 				tmpvec2.Set(playerPos.x, playerPos.y - Mathf.Sign(tr.position.z) * 0.5f);	//0.5f is half court width
 				float d = Vector2.Distance(tmpvec2, ball.ballPos);

@@ -65,12 +65,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BreakTextEndsWithAWordLongerThanTheLine()
+		public void BreakTextEndsWithALongWordOrALastCharacterAlone()
 		{
-			Task<string[]> broken = Task.Run(() => new[] { Func.BreakText("aaa bbbbbbbbbbbb cc", 5), Func.BreakText("aaaa  bbbbbbbbbb", 5) });
+			Task<string[]> broken = Task.Run(() => new[] { Func.BreakText("aaa bbbbbbbbbbbb cc", 5), Func.BreakText("aaaa  bbbbbbbbbb", 5), Func.BreakText("x\ny", 5) });
 			Assert.True(broken.Wait(5000));
 			Assert.Equal("aaa\nbbbb\nbbbbb\nbbb\ncc\n", broken.Result[0].Replace("\r", ""));
 			Assert.Equal("aaaa\nbbb\nbbbbb\nbb\n", broken.Result[1].Replace("\r", ""));
+			Assert.Equal("x\ny\n", broken.Result[2].Replace("\r", ""));
 		}
 
 		[Fact]

@@ -284,6 +284,18 @@ namespace Game.Tests
 			Assert.Equal(1, blocker.Stats.getBlockAttempt(1));
 		}
 
+		[Fact]
+		public void ASecondBlockerComesDownOnceTheBallIsBlocked()
+		{
+			StartQuickMatch();
+			Player second = Opponent.players[2];
+			second.State = PlayerState.BLOCKING;
+			// Its neighbour has just blocked the ball.
+			Ball.IsBlocked = true;
+			Run("wait 1");
+			Assert.Equal(PlayerState.NORMAL, second.State);
+		}
+
 		/// <summary>A ball at height y just short of the net, falling fast, that is past the net's plane after one frame: is it still on the far side?</summary>
 		bool PassesNet(float y)
 		{
