@@ -907,9 +907,10 @@ public class GameManager : MonoBehaviour, EventListener {
 
 	public void SaveAndExitBtnPressed() {
 		SoundManager.PlaySound("btnClick");
-		if (GameControl.currentGameType == GameType.QuickMatch)
+		// The tutorial's rallies are no match, so they are not saved over the player's saved one.
+		if (!isTutorial && GameControl.currentGameType == GameType.QuickMatch)
 			MatchSerializer.SaveQuickMatch(MatchLogic.GetMatchStateDictionary());
-		else
+		else if (!isTutorial)
 			MatchSerializer.SaveTournamentMatch(MatchLogic.GetMatchStateDictionary());
 		
 		Application.LoadLevel("MainMenuScene");

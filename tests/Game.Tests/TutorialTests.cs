@@ -100,6 +100,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingByThePauseMenuKeepsTheSavedTournamentMatch()
+		{
+			GameControl.currentGameType = GameType.Tournament;
+			GameControl.playerTeamId = 1;
+			GameControl.CreateNewRandomTournament(false);
+			GameControl.ChangeBallMaterialTo(1);
+			System.Collections.Generic.Dictionary<string, object> saved = MatchLogic.GetEmptyMatchStateDictionary();
+			saved["opponentScore"] = 5;
+			MatchSerializer.SaveTournamentMatch(saved);
+			Load("Tutorial");
+			Run("click PauseBtn");
+			Assert.EndsWith("-> scene MainMenuScene", Run("click SaveAndExitBtn"));
+			Assert.Equal(5, (int)MatchSerializer.LoadTournamentMatch()["opponentScore"]);
+		}
+
+		[Fact]
 		public void AFailedDefenceAttemptForgetsItsBlock()
 		{
 			Tutorial10 step = new Tutorial10();
