@@ -173,7 +173,6 @@ namespace Host
 			{
 				if (SceneKit.SelectHandlers.TryGetValue(go, out select)) select(new BaseEventData { selectedObject = go });
 				f.text = text;
-				Input.FeedString(text);
 				f.onValueChanged.Invoke(text);
 				Frames(1);
 				f.onEndEdit.Invoke(f.text);

@@ -908,10 +908,12 @@ public class GameManager : MonoBehaviour, EventListener {
 	public void SaveAndExitBtnPressed() {
 		SoundManager.PlaySound("btnClick");
 		// The tutorial's rallies are no match, so they are not saved over the player's saved one.
-		if (!isTutorial && GameControl.currentGameType == GameType.QuickMatch)
-			MatchSerializer.SaveQuickMatch(MatchLogic.GetMatchStateDictionary());
-		else if (!isTutorial)
-			MatchSerializer.SaveTournamentMatch(MatchLogic.GetMatchStateDictionary());
+		if (!isTutorial) {
+			if (GameControl.currentGameType == GameType.QuickMatch)
+				MatchSerializer.SaveQuickMatch(MatchLogic.GetMatchStateDictionary());
+			else
+				MatchSerializer.SaveTournamentMatch(MatchLogic.GetMatchStateDictionary());
+		}
 		
 		Application.LoadLevel("MainMenuScene");
 		BackgroundMusic.PlayMenu();

@@ -24,7 +24,6 @@ public class NamesEditSceneManager : MonoBehaviour
 	private InputField ClickInputField;
 	private List<Team> teamsList;
 	private int teamSelectedIndex;   
-    private string inputText = string.Empty;
 	private String oldtext = string.Empty;
 	
 	void Update()
@@ -33,8 +32,6 @@ public class NamesEditSceneManager : MonoBehaviour
 		    || Input.GetKeyUp (KeyCode.Escape)) {
 			BackBtnPressed();
 		}
-		// Input.inputString holds only the characters typed this frame.
-		inputText = Input.inputString;
 	}
 	
 	void Start()
@@ -182,6 +179,5 @@ public class NamesEditSceneManager : MonoBehaviour
     	{
        		ClickInputField.text = _input;
     	}
-        inputText = string.Empty;
     }
 }

@@ -8,15 +8,17 @@ using UnityEngine;
 /// </summary>
 public class SavedDataFixer : MonoBehaviour
 {
+    const string oldDir = "/data/data/com.valbevo.volleyballchampionship2014/files";
+
     void Start()
     {
         // Runs only when the data path has changed and the "filesCopied" flag is not yet set.
-        if (Application.persistentDataPath != "/data/data/com.valbevo.volleyballchampionship2014/files" &&
+        if (Application.persistentDataPath != oldDir &&
             PlayerPrefs.GetString("filesCopied") != "done") {
 
             // With no old directory there is nothing to move.
-            String[] files = System.IO.Directory.Exists("/data/data/com.valbevo.volleyballchampionship2014/files")
-                ? System.IO.Directory.GetFiles("/data/data/com.valbevo.volleyballchampionship2014/files", "*.*", System.IO.SearchOption.TopDirectoryOnly)
+            String[] files = System.IO.Directory.Exists(oldDir)
+                ? System.IO.Directory.GetFiles(oldDir, "*.*", System.IO.SearchOption.TopDirectoryOnly)
                 : new String[0];
             foreach (string file in files)
             {
@@ -24,9 +26,7 @@ public class SavedDataFixer : MonoBehaviour
                 // A file already present in the new directory is kept, and the old one stays where
                 // it is. If Move throws otherwise, Start ends before the flag is written, so the
                 // move is tried again next launch.
-                string target = file.Replace(
-                    "/data/data/com.valbevo.volleyballchampionship2014/files",
-                    Application.persistentDataPath);
+                string target = file.Replace(oldDir, Application.persistentDataPath);
                 if (!System.IO.File.Exists(target))
                     System.IO.File.Move(file, target);
             }

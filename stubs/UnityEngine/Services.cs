@@ -112,7 +112,6 @@ namespace UnityEngine
 		static bool mouseDown, mouseUp;
 		public static bool multiTouchEnabled = true;
 		public static Vector3 mousePosition { get; private set; }
-		public static string inputString { get; private set; } = "";
 
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static int touchCount { get { return touchList.Count; } }
@@ -134,7 +133,6 @@ namespace UnityEngine
 		/// <summary>A key pressed and released: down on the next frame, up on the one after.</summary>
 		public static void FeedKeyDown(KeyCode key) { down.Add(key); }
 		public static void FeedKeyUp(KeyCode key) { up.Add(key); }
-		public static void FeedString(string s) { inputString = s; }
 
 		internal static void EndFrame()
 		{
@@ -142,7 +140,6 @@ namespace UnityEngine
 			down.Clear();
 			up.Clear();
 			mouseDown = mouseUp = false;
-			inputString = "";
 		}
 	}
 }

@@ -108,7 +108,6 @@ namespace Game.Tests
 			InputField second = Find<InputField>("Player2");
 			SceneKit.SelectHandlers[second.gameObject](new BaseEventData { selectedObject = second.gameObject });
 			second.text = "Nowak";
-			Input.FeedString("Nowak");
 			shell.Frames(2);
 			second.onEndEdit.Invoke(second.text);
 			Assert.Equal("Nowak", InputText("Player2"));
