@@ -11,8 +11,8 @@ public class LoadingScreen : MonoBehaviour
 	private static LoadingScreen instance;
 	private bool show;
 
-	string txt1 = "ŁADOWANIE...";
-	string txt0 = "PRZYGOTOWANIE DO MECZU...";
+	string loadingTxt = "ŁADOWANIE...";
+	string preparingMatchTxt = "PRZYGOTOWANIE DO MECZU...";
 	string selectedTxt;
 	private static GUIStyle textStyle;
 	
@@ -65,10 +65,10 @@ public class LoadingScreen : MonoBehaviour
 		switch(txtIndex)
 		{
 			case 0:
-				instance.selectedTxt = TextManager.Get(instance.txt0);
+				instance.selectedTxt = TextManager.Get(instance.preparingMatchTxt);
 				break;
 			case 1:
-				instance.selectedTxt = TextManager.Get(instance.txt1);
+				instance.selectedTxt = TextManager.Get(instance.loadingTxt);
 				break;
 		}
 

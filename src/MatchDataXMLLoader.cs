@@ -31,9 +31,9 @@ public class MatchDataXMLLoader
 			// empty rather than null.
 			Debugger.Log("XML loading failed(MatchesData.xml): " + ex.Message);
 		}
-		XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("match");
+		XmlNodeList matchNodes = xmlDoc.GetElementsByTagName("match");
 		matchList = new List<Match>();
-		foreach(XmlNode node in elementsByTagName)
+		foreach(XmlNode node in matchNodes)
 		{
 			XmlNodeList childNodes = node.ChildNodes;
 			Match newMatch = new Match();
@@ -52,14 +52,12 @@ public class MatchDataXMLLoader
 					// Ids are parsed as bytes, so values above 255 throw. An unknown id leaves the
 					// team null.
 					int teamId = byte.Parse(child.InnerText);
-					Team findTeamA = teamList.Find(x => x.id == teamId);
-					newMatch.teamA = findTeamA;
+					newMatch.teamA = teamList.Find(x => x.id == teamId);
 				}
 				else if(child.Name=="teamB")
 				{
 					int teamId = byte.Parse(child.InnerText);
-					Team findTeamB = teamList.Find(x => x.id == teamId);
-					newMatch.teamB = findTeamB;
+					newMatch.teamB = teamList.Find(x => x.id == teamId);
 				}
 			}
 

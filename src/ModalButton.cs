@@ -15,8 +15,8 @@ public class ModalButton : MonoBehaviour {
 		if(Input.GetMouseButtonDown(0)){    // if left button pressed...
 			Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 			if(GetComponent<Collider>().bounds.IntersectRay(ray)){
-				Material tmp = GetComponent<Renderer>().material;
-				GetComponent<Renderer>().material.color = new Color(tmp.color.r, tmp.color.g, tmp.color.b, 0.5f);
+				Material mat = GetComponent<Renderer>().material;
+				GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 0.5f);
 			}
 		}
 		// Press and release are tested separately, so pressing off the button and releasing on it
@@ -24,8 +24,8 @@ public class ModalButton : MonoBehaviour {
 		if(Input.GetMouseButtonUp(0)){    // if left button released...
 			Ray ray = camera.ScreenPointToRay(Input.mousePosition);
 			if(GetComponent<Collider>().bounds.IntersectRay(ray)){
-				Material tmp = GetComponent<Renderer>().material;
-				GetComponent<Renderer>().material.color = new Color(tmp.color.r, tmp.color.g, tmp.color.b, 1f);
+				Material mat = GetComponent<Renderer>().material;
+				GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 1f);
 				// Fires only when the release ray hits the collider.
 				Clicked();
 			}    

@@ -50,13 +50,13 @@ public class MoreGamesSceneManager : MonoBehaviour
         
         // The authored content height is assumed to hold four equal rows. A hidden game removes
         // one row, and a shown game adds the extra image height.
-        float originalHeight = content.sizeDelta.y/4f;
+        float rowHeight = content.sizeDelta.y/4f;
         var contentSD = content.sizeDelta;
         foreach(var game in new[] { defense39, anotherDream, bomber, tappingDots })
         {                
         	if(!game.activeSelf)
             {
-            	contentSD.y -= originalHeight;
+            	contentSD.y -= rowHeight;
             }            	
             else
             {
@@ -64,10 +64,10 @@ public class MoreGamesSceneManager : MonoBehaviour
             }        	
         }
         content.sizeDelta = contentSD;
-        var llp = content.localPosition;
+        var contentLP = content.localPosition;
         // Re-centres the content so its top stays anchored after resizing.
-        llp.y = -contentSD.y/2f;
-        content.localPosition = llp;
+        contentLP.y = -contentSD.y/2f;
+        content.localPosition = contentLP;
         
         // Rebuilds the layout now so the new sizes apply before the first rendered frame.
         Canvas.ForceUpdateCanvases();

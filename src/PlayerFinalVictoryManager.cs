@@ -38,15 +38,15 @@ public class PlayerFinalVictoryManager : MonoBehaviour {
 		// Team A is kept on a tie in sets won; only a strictly higher set count for team B makes
 		// it the champion.
 		Match m = GameControl.TournamentFinalMatch ();
-		Team t2 = m.teamA;
+		Team winner = m.teamA;
 		if (m.teamBSetsWon > m.teamASetsWon)
-			t2 = m.teamB;
-		Sprite flagImage = Resources.Load<Sprite> ("Flags/" + t2.state);
+			winner = m.teamB;
+		Sprite flagImage = Resources.Load<Sprite> ("Flags/" + winner.state);
 		flag.GetComponent<SpriteRenderer>().sprite=flagImage;
 
-		winnerName=t2.StateToDisplay();
+		winnerName=winner.StateToDisplay();
 		// The hint to try a higher difficulty is hidden when tournamentDifficulty is 2.
-		if (GameControl.tournamentDifficulty != 2) {
+		if (GameControl.tournamentDifficulty != GameManager.HARD) {
 			drawText = true;
 		}
 

@@ -36,11 +36,11 @@ public class SavedDataFixer : MonoBehaviour
             {
                 // A half-transparent color and a disabled collider show the continue button as
                 // unavailable.
-                GameObject switchObj = GameObject.Find("ContinueBtn");
-                switchObj.GetComponent<BoxCollider2D>().enabled = false;
-                Material mat = switchObj.GetComponent<Renderer>().material;
-                switchObj.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 0.5f);
-                Transform[] trans = switchObj.GetComponentsInChildren<Transform>();
+                GameObject continueBtn = GameObject.Find("ContinueBtn");
+                continueBtn.GetComponent<BoxCollider2D>().enabled = false;
+                Material mat = continueBtn.GetComponent<Renderer>().material;
+                continueBtn.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 0.5f);
+                Transform[] trans = continueBtn.GetComponentsInChildren<Transform>();
                 foreach (Transform tr in trans)
                 {
                     if (tr.gameObject.name == "ContinueBtnPressed")
@@ -49,11 +49,11 @@ public class SavedDataFixer : MonoBehaviour
             }
             else //all ok
             {
-                GameObject switchObj = GameObject.Find("ContinueBtn");
-                switchObj.GetComponent<BoxCollider2D>().enabled = true;
-                Material mat = switchObj.GetComponent<Renderer>().material;
-                switchObj.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 1.0f);
-                Transform[] trans = switchObj.GetComponentsInChildren<Transform>();
+                GameObject continueBtn = GameObject.Find("ContinueBtn");
+                continueBtn.GetComponent<BoxCollider2D>().enabled = true;
+                Material mat = continueBtn.GetComponent<Renderer>().material;
+                continueBtn.GetComponent<Renderer>().material.color = new Color(mat.color.r, mat.color.g, mat.color.b, 1.0f);
+                Transform[] trans = continueBtn.GetComponentsInChildren<Transform>();
                 foreach (Transform tr in trans)
                 {
                     if (tr.gameObject.name == "ContinueBtnPressed")

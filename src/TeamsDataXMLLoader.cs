@@ -29,13 +29,13 @@ public class TeamsDataXMLLoader
         teamsList = new List<Team>();
 
         foreach (XmlNode nd in nodeList) {
-            XmlNodeList objectXMLList = nd.ChildNodes;
+            XmlNodeList childNodes = nd.ChildNodes;
 
             Team tm = new Team();
             
             // Unknown child elements are ignored, and a missing element leaves its field at the
             // default. A non-numeric or out-of-range value throws from Parse without being caught.
-            foreach (XmlNode childNd in objectXMLList) {
+            foreach (XmlNode childNd in childNodes) {
                 if (childNd.Name == "state")            //team state
                     tm.state = childNd.InnerText;
                 else if (childNd.Name == "id")          //team id
