@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour, EventListener {
 
 	private GUIStyle textStyle;
 	private GUIStyle style;
-	private GUIStyle style2;
+	private GUIStyle debugWindowStyle;
 	private GUIStyle styleMatchFinished;
 
 	private Texture2D tex;
@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour, EventListener {
 		styleMatchFinished.active.background = tex03;
 
 		style = new GUIStyle();
-		style2 = new GUIStyle();
+		debugWindowStyle = new GUIStyle();
 
 		titleText.text = TextManager.Get("PAUZA");
 		title2Text.text = TextManager.Get("STATISTICS AND TEAM MANAGEMENT");
@@ -261,8 +261,8 @@ public class GameManager : MonoBehaviour, EventListener {
 		if (drawMenuPopup) {
 			if (drawMenu && !statsPanelObj.activeSelf) {
 				style.normal.background = (Texture2D)Resources.Load("Popup/pause_bg");
-				style2.normal.background = null;
-				GUI.Window(1, new Rect(0, 0, ScreenInfo.GuiWidth, buttonHeight*2), DrawDebugBtns, string.Empty, style2);
+				debugWindowStyle.normal.background = null;
+				GUI.Window(1, new Rect(0, 0, ScreenInfo.GuiWidth, buttonHeight*2), DrawDebugBtns, string.Empty, debugWindowStyle);
 			}
 		}
 

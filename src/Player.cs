@@ -33,7 +33,7 @@ public class Player : MonoBehaviour, EventListener {
 	public Vector3 targetPoint = new Vector3(NULL, 0, 0);
 	public Vector3 stopIfTarget = new Vector3(NULL, 0, 0);
 	public float shouldStopIn = -1f;
-	private Vector2 v2_1 = new Vector2();
+	private Vector2 flatShotTarget = new Vector2();
 	public float currentSpeed;		/* due to Speed calculations, it may be slower than player's speed */
 	private float prevMaxspeed;
 	private float maxspeed = 0.09f;	/* functioning speed */
@@ -100,8 +100,7 @@ public class Player : MonoBehaviour, EventListener {
 
 		// Faces toward the net from the player's own half. A positive z gives (0, -1).
 		baseFacing = new Vector2(0, -Mathf.Sign(tr.position.z));
-		Spine.AnimationState animState = skeleton.state;
-		Spine.TrackEntry entry = animState.AddAnimation(0, "idle0", true, 0f);
+		Spine.TrackEntry entry = skeleton.state.AddAnimation(0, "idle0", true, 0f);
 
 		Events.AddListener(EventName.PLAYER_HIT, this);
 		Events.AddListener(EventName.PLAYER_CHOSEN, this);
@@ -286,8 +285,8 @@ public class Player : MonoBehaviour, EventListener {
 				facing.Set(overrideFacing.x, overrideFacing.y);
 			}
 			if (shotTarget.x != NULL) {
-				v2_1.Set(shotTarget.x, shotTarget.z);
-				facing = v2_1 - playerPos;
+				flatShotTarget.Set(shotTarget.x, shotTarget.z);
+				facing = flatShotTarget - playerPos;
 			}
 			if (!team._PointOnTeamsHalf(ball.transform.position) && !IsDefender) {
 				facing = baseFacing;
@@ -362,7 +361,7 @@ public class Player : MonoBehaviour, EventListener {
 				Vector3 diff = tmpv1 - p.tr.position;
 				diff.Normalize();
 				// Closer players push harder. Halving the distance gives four times the push.
-				diff *= (float)(1/distSquared);		// Weight by distance
+				diff *= 1/distSquared;		// Weight by distance
 				steer += diff;
 				count++;            // Keep track of how many
 			}
