@@ -59,12 +59,12 @@ public class MatchSummaryManager : MonoBehaviour {
 		loadResource();
 
 		//edit players button
-		float yCoeff = ScreenInfo.GuiHeight * 0.05f,
-			xCoeff=yCoeff*1.08f;
+		float editBtnHeight = ScreenInfo.GuiHeight * 0.05f,
+			editBtnWidth=editBtnHeight*1.08f;
 		// Edit button is 5% of GUI height tall, 1.08 times that wide, and centred: with a 1280x720
 		// GUI it is 38.88x36 at x=620.56.
-		float x=ScreenInfo.GuiWidth*0.5f-xCoeff/2f;
-		editBtnRect=new Rect(x,ScreenInfo.GuiHeight*0.22f,xCoeff,yCoeff);
+		float x=ScreenInfo.GuiWidth*0.5f-editBtnWidth/2f;
+		editBtnRect=new Rect(x,ScreenInfo.GuiHeight*0.22f,editBtnWidth,editBtnHeight);
 		editBtnStyle=new GUIStyle();
 		editBtnStyle.normal.background=(Texture2D)Resources.Load("MainMenuScene/editIcon");
 		editBtnStyle.alignment=TextAnchor.MiddleCenter;
@@ -125,8 +125,8 @@ public class MatchSummaryManager : MonoBehaviour {
 			// A random stadium is chosen when none has been chosen yet or the stored one is
 			// negative; the flag keeps later choices from being overwritten.
 			bool hasSetRandomStadium=PlayerPrefs.GetInt("stadiumChoose",0)==1;
-			int save=GameControl.currentGameType==GameType.Tournament?StadiumManager.GetStadiumForTournamentMatch(): StadiumManager.GetStadiumForQuickMatch();
-			if(!hasSetRandomStadium || save<0 ){
+			int stadium=GameControl.currentGameType==GameType.Tournament?StadiumManager.GetStadiumForTournamentMatch(): StadiumManager.GetStadiumForQuickMatch();
+			if(!hasSetRandomStadium || stadium<0 ){
 				if(GameControl.currentGameType==GameType.Tournament)
 					StadiumManager.SetRandomStadiumForTournamentMatch();
 				else

@@ -43,11 +43,11 @@ public class SelectTeamSceneManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		GameObject skillsPanelLabel = GameObject.Find("SkillsPanel");
-    	SpriteRenderer skillsPanelSpriteRendrr = skillsPanelLabel.GetComponent<SpriteRenderer>();
-		skillsPanelSpriteRendrr.sprite = UnityEngine.Resources.Load<Sprite>(TextManager.Get("SelectTeamScene/skillsPanel"));
+    	SpriteRenderer skillsPanelSpriteRenderer = skillsPanelLabel.GetComponent<SpriteRenderer>();
+		skillsPanelSpriteRenderer.sprite = UnityEngine.Resources.Load<Sprite>(TextManager.Get("SelectTeamScene/skillsPanel"));
 		GameObject selectBtn = GameObject.Find("SelectBtn");
-		SpriteRenderer selectBtnSpriteRendr = selectBtn.GetComponent<SpriteRenderer>();
-		selectBtnSpriteRendr.sprite = UnityEngine.Resources.Load<Sprite>(TextManager.Get("SelectTeamScene/wybierz_button"));
+		SpriteRenderer selectBtnSpriteRenderer = selectBtn.GetComponent<SpriteRenderer>();
+		selectBtnSpriteRenderer.sprite = UnityEngine.Resources.Load<Sprite>(TextManager.Get("SelectTeamScene/wybierz_button"));
 			
 		foreach(GameObject label in labelsToScale) {
 			label.GetComponent<GUIText>().fontSize = (int)(label.GetComponent<GUIText>().fontSize * ScreenInfo.GuiFontFactor);

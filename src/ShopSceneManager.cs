@@ -183,7 +183,7 @@ public class ShopSceneManager : MonoBehaviour
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tex);
 
 			//pop-up dimensions relative to screen width
-			float width = (float) ScreenInfo.GuiWidth * 0.9125f;
+			float width = ScreenInfo.GuiWidth * 0.9125f;
 			// With GuiWidth 800: width 730, height about 400, x offset 35.
 			float height = width * 0.54795f;
 			rect = new Rect((ScreenInfo.GuiWidth-width) / 2, (ScreenInfo.GuiHeight-height)/2, width, height);
@@ -215,7 +215,7 @@ public class ShopSceneManager : MonoBehaviour
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tex);
 			
 			//pop-up dimensions relative to screen width
-			float width = (float) ScreenInfo.GuiWidth * 0.9125f;
+			float width = ScreenInfo.GuiWidth * 0.9125f;
 			float height = width * 0.54795f;
 			rect = new Rect((ScreenInfo.GuiWidth-width) / 2, (ScreenInfo.GuiHeight-height)/2, width, height);
 			
