@@ -144,25 +144,25 @@ public class OtherTeam : BaseTeam {
 			// half, X above 0.99 + mods hits this team's own side, and any other X gives a short
 			// aimed return.
 			JS = GetOtherTeam().actionQuality / 3;			
-			X = (float) UnityEngine.Random.value;
+			X = UnityEngine.Random.value;
             S00 = 0.99f-(JS-0.5f)/2+difficultyMod+defenseMod; //prevzete od scriptu TeamManager pre seriova-obranna-odpoved (blocking zones)
 			if (X > 0.99f - (JS - 0.5f) / 5 + difficultyMod / 5) {
 				playerToHit.touched = true;
-				playerToHit.shotTarget.x = (float) UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
+				playerToHit.shotTarget.x = UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
 				playerToHit.shotTarget.y = 0;
-				playerToHit.shotTarget.z = (float) UnityEngine.Random.Range(0.5f,Court.HALF_HEIGHT)*Mathf.Sign(GetOtherTeam().bounds.center.z);
+				playerToHit.shotTarget.z = UnityEngine.Random.Range(0.5f,Court.HALF_HEIGHT)*Mathf.Sign(GetOtherTeam().bounds.center.z);
 			} else if (X > S00) {
 				playerToHit.touched = true;
-				playerToHit.shotTarget.x = (float) UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
+				playerToHit.shotTarget.x = UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
 				playerToHit.shotTarget.y = 0;
-				playerToHit.shotTarget.z = (float) UnityEngine.Random.Range(0.5f,Court.HALF_HEIGHT)*Mathf.Sign(bounds.center.z);
+				playerToHit.shotTarget.z = UnityEngine.Random.Range(0.5f,Court.HALF_HEIGHT)*Mathf.Sign(bounds.center.z);
 				qualModifier = UnityEngine.Random.Range(0.1f, 0.2f);
 			} else {
 				playerToHit.touched = true;
 				playerToHit.aimedShot = true; //aj namierene i nenamierene...
-				playerToHit.shotTarget.x = (float) UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
+				playerToHit.shotTarget.x = UnityEngine.Random.Range(-Court.HALF_WIDTH,Court.HALF_WIDTH);
 				playerToHit.shotTarget.y = 0;
-				playerToHit.shotTarget.z = (float) UnityEngine.Random.Range(0.5f,3f)*Mathf.Sign(bounds.center.z); //pokrytel protihrac
+				playerToHit.shotTarget.z = UnityEngine.Random.Range(0.5f,3f)*Mathf.Sign(bounds.center.z); //pokrytel protihrac
 			}
 			// The range has min above max when difficultyMod is positive, and Random.Range returns
 			// a value between the two in that case.

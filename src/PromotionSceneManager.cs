@@ -181,113 +181,113 @@ public class PromotionSceneManager : MonoBehaviour {
 		// and font and only its text color differs.
 		GUIStyle styleUs = new GUIStyle (style);
 		styleUs.normal.textColor = new Color (9f/255,113f/255,211f/255);
-		GUIStyle style2;
+		GUIStyle teamStyle;
 		// A name is highlighted only when its team id equals GameControl.playerTeamId. The same
 		// check is repeated for every slot.
 		if (data.groupA [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
 		// Within a group, slots 0 and 1 form the top row and slots 2 and 3 the row below. Columns
 		// start at 1% and 26% of the width on the left half, and at 51.5% and 76% on the right
 		// half.
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[0].StateToDisplay(),teamStyle);
 		if (data.groupA [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[1].StateToDisplay(),teamStyle);
 		if (data.groupA [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[2].StateToDisplay(),teamStyle);
 		if (data.groupA [3].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[3].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupA[3].StateToDisplay(),teamStyle);
 
 		if (data.groupB [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[0].StateToDisplay(),teamStyle);
 		if (data.groupB [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.345f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[1].StateToDisplay(),teamStyle);
 		if (data.groupB [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[2].StateToDisplay(),teamStyle);
 		if (data.groupB [3].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[3].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.5f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupB[3].StateToDisplay(),teamStyle);
 
 		
 		if (data.groupC [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[0].StateToDisplay(),teamStyle);
 		if (data.groupC [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[1].StateToDisplay(),teamStyle);
 		if (data.groupC [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.01f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[2].StateToDisplay(),teamStyle);
 		if (data.groupC [3].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[3].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.26f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupC[3].StateToDisplay(),teamStyle);
 
 
 		if (data.groupD [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[0].StateToDisplay(),teamStyle);
 		if (data.groupD [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.765f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[1].StateToDisplay(),teamStyle);
 		if (data.groupD [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.515f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[2].StateToDisplay(),teamStyle);
 		if (data.groupD [3].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[3].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.76f,ScreenInfo.GuiHeight*0.92f,ScreenInfo.GuiWidth*0.23f,ScreenInfo.GuiHeight*0.07f),data.groupD[3].StateToDisplay(),teamStyle);
 
 
 	}
@@ -312,43 +312,43 @@ public class PromotionSceneManager : MonoBehaviour {
 		style.fontSize=(int)(25f*ScreenInfo.GuiFontFactor);
 		GUIStyle styleUs = new GUIStyle (style);
 		styleUs.normal.textColor = new Color (9f/255,113f/255,211f/255);
-		GUIStyle style2;
+		GUIStyle teamStyle;
 		if (data.groupE [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.035f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.035f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[0].StateToDisplay(),teamStyle);
 		if (data.groupE [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.35f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.35f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[1].StateToDisplay(),teamStyle);
 		if (data.groupE [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.66f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.66f,ScreenInfo.GuiHeight*0.4f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupE[2].StateToDisplay(),teamStyle);
 
 		if (data.groupF [0].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.035f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[0].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.035f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[0].StateToDisplay(),teamStyle);
 		if (data.groupF [1].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.35f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[1].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.35f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[1].StateToDisplay(),teamStyle);
 		if (data.groupF [2].id == GameControl.playerTeamId) {
-			style2=styleUs;
+			teamStyle=styleUs;
 		}else{
-			style2=style;
+			teamStyle=style;
 		}
-		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.66f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[2].StateToDisplay(),style2);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth*0.66f,ScreenInfo.GuiHeight*0.803f,ScreenInfo.GuiWidth*0.3f,ScreenInfo.GuiHeight*0.1f),data.groupF[2].StateToDisplay(),teamStyle);
 	}
 }

@@ -86,7 +86,7 @@ public class Tutorial10 : TutorialState, EventListener
 
 		switch (ev) {
 		case EventName.TUTORIAL_SCREEN_CLOSED:
-			if (director.GetCurrentTutorial() != (TutorialState)this)
+			if (director.GetCurrentTutorial() != this)
 				return;
 			break;
 
@@ -120,14 +120,14 @@ public class Tutorial10 : TutorialState, EventListener
 
 		case EventName.PLAYER_HIT:
 			Dictionary<string, object> dataDict = (Dictionary<string, object>)data;
-			Player opponent = (Player)dataDict ["player"];
+			Player player = (Player)dataDict ["player"];
 			bool isBlocked = (bool)dataDict ["isBlocked"];
 
 			Player firstPlayer = OtherTeam.GetInstance().players[1];
 
 			// The scripted set runs once per attempt. It is triggered only by
 			// OtherTeam.players[1], and wystawienieDone guards it until Reset.
-			if (opponent.IsOpponent && opponent == firstPlayer && !wystawienieDone) {
+			if (player.IsOpponent && player == firstPlayer && !wystawienieDone) {
 				wystawienieDone = true;
 
 				Vector3 destPos = OtherTeam.GetInstance().players[0].transform.position;
@@ -150,10 +150,10 @@ public class Tutorial10 : TutorialState, EventListener
 
 				scina = true;
 			}
-			else if (opponent.IsOpponent && opponent.team.ballHits < 2) {
+			else if (player.IsOpponent && player.team.ballHits < 2) {
 				// Moves players[0] to a fixed spot at x = HALF_WIDTH - 0.5, z = 4.5.
 				OtherTeam.GetInstance().players[0].SetTargetPoint(new Vector3(Court.HALF_WIDTH-0.5f,0,4.5f), true);
-			} else if (!opponent.IsOpponent && scina) {
+			} else if (!player.IsOpponent && scina) {
 				// A player-team touch after scina fails unless both the defence target was set and
 				// a block started.
 				if (!defenseSet || !blocked) {

@@ -36,7 +36,7 @@ public class TutorialDirector : MonoBehaviour
 	void Start ()
 	{
 		GameManager.ScaleTime(0.5f);
-		GameManager.Difficulty = 0;
+		GameManager.Difficulty = GameManager.EASY;
 		MatchLogic.Reset();
 		Vector3 quadScale = quad.localScale;
 		quadScale.x *= ScreenInfo.WidthFactor;
