@@ -95,7 +95,7 @@ namespace Game.Tests
 			Assert.EndsWith("-> scene SelectTeamScene", Run("gui " + TextManager.Get("KRÓTKI")));
 			Run("tap SelectBtn");
 			Assert.EndsWith("-> scene TableScene", Run("gui " + TextManager.Get(draw)));
-			Assert.Equal(new[] { 2, 10, 7 }, new[] { GameControl.tournamentDifficulty, GameControl.setLength, GameControl.tieBreakLength });
+			Assert.Equal(new[] { GameManager.HARD, 10, 7 }, new[] { GameControl.tournamentDifficulty, GameControl.setLength, GameControl.tieBreakLength });
 
 			// Four groups of six; the player's team (Poland) is the one with the player's id.
 			Assert.Equal(new[] { "A", "B", "C", "D" }, GameControl.AllGroupNames());
