@@ -164,23 +164,23 @@ public class MainMenuButtons : TouchLogic
 		privacyPolicyText.text = TextManager.Get ("PrivacyPolicyText");
 
 		SpriteRenderer sr = GameObject.Find ("SoundBtn").GetComponent<SpriteRenderer>();
-		Color color1 = sr.material.color;
-		color1.a = 1f;
-		sr.material.color = color1;
+		Color soundColor = sr.material.color;
+		soundColor.a = 1f;
+		sr.material.color = soundColor;
 
 		// Plus builds hide the language button in Start, and Find does not see inactive objects.
 		if (!PELLATRAManager.BUILD_FOR_PLUS)
 		{
 			sr = GameObject.Find ("LanguageBtn").GetComponent<SpriteRenderer>();
-			Color color2 = sr.material.color;
-			color2.a = 1f;
-			sr.material.color = color2;
+			Color languageColor = sr.material.color;
+			languageColor.a = 1f;
+			sr.material.color = languageColor;
 		}
 
 		sr = GameObject.Find ("EditBtn").GetComponent<SpriteRenderer>();
-		Color color3 = sr.material.color;
-		color3.a = 1f;
-		sr.material.color = color3;
+		Color editColor = sr.material.color;
+		editColor.a = 1f;
+		sr.material.color = editColor;
 	}
 
 	void OnGUI()
@@ -328,22 +328,22 @@ public class MainMenuButtons : TouchLogic
 		case "SoundBtn":
 			// Sound, language and edit buttons have no pressed sprite. They show the press by
 			// dropping alpha to 0.3, and RefreshGraphics restores it to 1.
-			SpriteRenderer sr1 = GameObject.Find ("SoundBtn").GetComponent<SpriteRenderer>();
-			Color color = sr1.material.color;
-			color.a = 0.3f;
-			sr1.material.color = color;
+			SpriteRenderer soundRenderer = GameObject.Find ("SoundBtn").GetComponent<SpriteRenderer>();
+			Color soundColor = soundRenderer.material.color;
+			soundColor.a = 0.3f;
+			soundRenderer.material.color = soundColor;
 			break;
 		case "LanguageBtn":
-			SpriteRenderer sr2 = GameObject.Find ("LanguageBtn").GetComponent<SpriteRenderer>();
-			Color color2 = sr2.material.color;
-			color2.a = 0.3f;
-			sr2.material.color = color2;
+			SpriteRenderer languageRenderer = GameObject.Find ("LanguageBtn").GetComponent<SpriteRenderer>();
+			Color languageColor = languageRenderer.material.color;
+			languageColor.a = 0.3f;
+			languageRenderer.material.color = languageColor;
 			break;
 		case "EditBtn":
-			SpriteRenderer sr3 = GameObject.Find ("EditBtn").GetComponent<SpriteRenderer>();
-			Color color3 = sr3.material.color;
-			color3.a = 0.3f;
-			sr3.material.color = color3;
+			SpriteRenderer editRenderer = GameObject.Find ("EditBtn").GetComponent<SpriteRenderer>();
+			Color editColor = editRenderer.material.color;
+			editColor.a = 0.3f;
+			editRenderer.material.color = editColor;
 			break;
 			
 		}
@@ -572,12 +572,12 @@ public class MainMenuButtons : TouchLogic
 		float buttonY = rect.height - buttonHeight - buttonsHeightMargin;
 		float labelHeight = buttonY - buttonsHeightMargin;
 
-		GUIStyle goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpNoBackground;
-		goldStyle.active.background = (Texture2D)popUpNoPressedBackground;
+		GUIStyle buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpNoBackground;
+		buttonStyle.active.background = (Texture2D)popUpNoPressedBackground;
 		// On "no", the pop-up closes and touch returns after the delay. The saved tournament is
 		// kept.
-		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -585,10 +585,10 @@ public class MainMenuButtons : TouchLogic
 			StartCoroutine (EnableTouchAfterDelay ());
 		}
 
-		goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpYesBackground;
-		goldStyle.active.background = (Texture2D)popUpYesPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpYesBackground;
+		buttonStyle.active.background = (Texture2D)popUpYesPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -615,10 +615,10 @@ public class MainMenuButtons : TouchLogic
 		float buttonY = rect.height - buttonHeight - buttonsHeightMargin;
 		float labelHeight = buttonY - buttonsHeightMargin;
 
-		GUIStyle goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpYesBackground;
-		goldStyle.active.background = (Texture2D)popUpYesPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		GUIStyle buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpYesBackground;
+		buttonStyle.active.background = (Texture2D)popUpYesPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -626,11 +626,11 @@ public class MainMenuButtons : TouchLogic
 			SceneManager.LoadScene("Tutorial");
 		}
 
-		goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpNoBackground;
-		goldStyle.active.background = (Texture2D)popUpNoPressedBackground;
+		buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpNoBackground;
+		buttonStyle.active.background = (Texture2D)popUpNoPressedBackground;
 		// Declining the tutorial records it as seen, so neither tutorial prompt appears again.
-		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -657,10 +657,10 @@ public class MainMenuButtons : TouchLogic
 		float buttonY = rect.height - buttonHeight - buttonsHeightMargin;
 		float labelHeight = buttonY - buttonsHeightMargin;
 
-		GUIStyle goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpYesBackground;
-		goldStyle.active.background = (Texture2D)popUpYesPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		GUIStyle buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpYesBackground;
+		buttonStyle.active.background = (Texture2D)popUpYesPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -668,10 +668,10 @@ public class MainMenuButtons : TouchLogic
 			SceneManager.LoadScene("Tutorial");
 		}
 
-		goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpNoBackground;
-		goldStyle.active.background = (Texture2D)popUpNoPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpNoBackground;
+		buttonStyle.active.background = (Texture2D)popUpNoPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -700,10 +700,10 @@ public class MainMenuButtons : TouchLogic
 		float buttonY = rect.height - buttonHeight - buttonsHeightMargin;
 		float labelHeight = buttonY - buttonsHeightMargin;
 
-		GUIStyle goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpYesBackground;
-		goldStyle.active.background = (Texture2D)popUpYesPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		GUIStyle buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpYesBackground;
+		buttonStyle.active.background = (Texture2D)popUpYesPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.53196f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 
@@ -715,10 +715,10 @@ public class MainMenuButtons : TouchLogic
 			SceneManager.LoadScene ("Match");
 		}
 
-		goldStyle = new GUIStyle ();
-		goldStyle.normal.background = (Texture2D)popUpNoBackground;
-		goldStyle.active.background = (Texture2D)popUpNoPressedBackground;
-		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, goldStyle))
+		buttonStyle = new GUIStyle ();
+		buttonStyle.normal.background = (Texture2D)popUpNoBackground;
+		buttonStyle.active.background = (Texture2D)popUpNoPressedBackground;
+		if (GUI.Button (new Rect (rect.width * 0.06392f, buttonY, buttonWidth, buttonHeight), string.Empty, buttonStyle))
 		{
 			SoundManager.PlaySound ("btnClick");
 

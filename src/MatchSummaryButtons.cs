@@ -52,8 +52,7 @@ public class MatchSummaryButtons : TouchLogic {
             string num = name.Substring(name.Length - 1);
             selectedBall = int.Parse(num);
             ballsBtnText.text = selectedBall.ToString() + "/5";
-            Sprite s = Resources.Load<Sprite>("MatchSummaryScene/ball" + selectedBall.ToString());
-            ballsBtnImage.sprite = s; 
+            ballsBtnImage.sprite = Resources.Load<Sprite>("MatchSummaryScene/ball" + selectedBall.ToString());
         }
         // Cleared at once, so the flag only survives one return from the shop.
         PlayerPrefs.SetInt("DontResetBall", 0);
@@ -180,23 +179,23 @@ public class MatchSummaryButtons : TouchLogic {
             float height = width * 0.54795f;
             rect = new Rect((ScreenInfo.GuiWidth - width) / 2, (ScreenInfo.GuiHeight - height) / 2, width, height);
 
-            GUIStyle s = new GUIStyle();
-            s.normal.background = (Texture2D)popUpBackground;
+            GUIStyle popupStyle = new GUIStyle();
+            popupStyle.normal.background = (Texture2D)popUpBackground;
             if (showIsotonicEquippedPopup)
             {
-                GUI.ModalWindow(0, rect, DrawIsotonicEquippedPopup, string.Empty, s);
+                GUI.ModalWindow(0, rect, DrawIsotonicEquippedPopup, string.Empty, popupStyle);
             }
             else if (showIsotonicJustEquippedPopup)
             {
-                GUI.ModalWindow(0, rect, DrawIsotonicJustEquippedPopup, string.Empty, s);
+                GUI.ModalWindow(0, rect, DrawIsotonicJustEquippedPopup, string.Empty, popupStyle);
             }
             else if (showAdPopup)
             {
-                GUI.ModalWindow(0, rect, DrawAdPopup, string.Empty, s);
+                GUI.ModalWindow(0, rect, DrawAdPopup, string.Empty, popupStyle);
             }
             else if (showStadiumPopup)
             {
-                GUI.ModalWindow(0, rect, DrawStadiumPopup, string.Empty, s);
+                GUI.ModalWindow(0, rect, DrawStadiumPopup, string.Empty, popupStyle);
             }
         }
         else
@@ -233,8 +232,7 @@ public class MatchSummaryButtons : TouchLogic {
         // Builds the two-digit file number: 3 gives "03", 10 gives "10"; any value above 10 would
         // give three digits.
         string stadiumNumToStr = stadiumNum == 10 ? "10" : "0" + stadiumNum.ToString();
-        Sprite s = Resources.Load<Sprite>("MatchSummaryScene/hale_miniaturki/hala" + stadiumNumToStr + "_small");
-        stadiumBtnImage.sprite = s;
+        stadiumBtnImage.sprite = Resources.Load<Sprite>("MatchSummaryScene/hale_miniaturki/hala" + stadiumNumToStr + "_small");
         stadiumBtnText.text = stadiumNum.ToString() + "/10";
     }
 
@@ -302,8 +300,7 @@ public class MatchSummaryButtons : TouchLogic {
 
         ballsBtnText.text = selectedBall.ToString() + "/5";
         GameControl.ChangeBallMaterialTo(selectedBall);
-        Sprite s = Resources.Load<Sprite>("MatchSummaryScene/ball" + selectedBall.ToString());
-        ballsBtnImage.sprite = s;
+        ballsBtnImage.sprite = Resources.Load<Sprite>("MatchSummaryScene/ball" + selectedBall.ToString());
     }
 
     private void BtnPressed(){
@@ -358,7 +355,7 @@ public class MatchSummaryButtons : TouchLogic {
         // Buttons sit one margin above the bottom; the label fills the space above them with one
         // more margin gap.
         float buttonTop = rect.height - buttonHeight - margin;
-        float labelTop = buttonTop - margin;
+        float labelHeight = buttonTop - margin;
 
         // Ok button
         GUIStyle butonStyle = new GUIStyle();
@@ -383,7 +380,7 @@ public class MatchSummaryButtons : TouchLogic {
         labelStyle.font = (Font)francoisOneFont;
         labelStyle.fontSize = (int)(25 * ScreenInfo.GuiFontFactor);
         labelStyle.wordWrap = true;
-        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelTop), TextManager.Get("Twoja drużyna otrzymała już napoje na ten mecz."), labelStyle);
+        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelHeight), TextManager.Get("Twoja drużyna otrzymała już napoje na ten mecz."), labelStyle);
     }
 
     private void DrawIsotonicJustEquippedPopup(int windowId)
@@ -392,7 +389,7 @@ public class MatchSummaryButtons : TouchLogic {
         float buttonWidth = rect.width * 0.8f;
         float buttonHeight = rect.height * 0.3f;
         float buttonTop = rect.height - buttonHeight - margin;
-        float labelTop = buttonTop - margin;
+        float labelHeight = buttonTop - margin;
 
         // Ok button
         GUIStyle butonStyle = new GUIStyle();
@@ -416,7 +413,7 @@ public class MatchSummaryButtons : TouchLogic {
         labelStyle.font = (Font)francoisOneFont;
         labelStyle.fontSize = (int)(25 * ScreenInfo.GuiFontFactor);
         labelStyle.wordWrap = true;
-        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelTop), TextManager.Get("ISOTONIC_EQUIPPED"), labelStyle);
+        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelHeight), TextManager.Get("ISOTONIC_EQUIPPED"), labelStyle);
 
         // Once a drink is given, the free offer is hidden for the rest of the scene.
         freeText.gameObject.SetActive(false);
@@ -428,7 +425,7 @@ public class MatchSummaryButtons : TouchLogic {
         float buttonWidth = rect.width * 0.4f;
         float buttonHeight = rect.height * 0.3f;
         float buttonTop = rect.height - buttonHeight - margin;
-        float labelTop = buttonTop - margin;
+        float labelHeight = buttonTop - margin;
 
         // Shop button
         GUIStyle butonStyle = new GUIStyle();
@@ -490,7 +487,7 @@ public class MatchSummaryButtons : TouchLogic {
         labelStyle.font = (Font)francoisOneFont;
         labelStyle.fontSize = (int)(25 * ScreenInfo.GuiFontFactor);
         labelStyle.wordWrap = true;
-        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelTop), TextManager.Get("SHOP_OR_AD"), labelStyle);
+        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelHeight), TextManager.Get("SHOP_OR_AD"), labelStyle);
     }
 
     private void DrawStadiumPopup(int windowId)
@@ -499,7 +496,7 @@ public class MatchSummaryButtons : TouchLogic {
         float buttonWidth = rect.width * 0.4f;
         float buttonHeight = rect.height * 0.3f;
         float buttonTop = rect.height - buttonHeight - margin;
-        float labelTop = buttonTop - margin;
+        float labelHeight = buttonTop - margin;
 
         // Shop button
         GUIStyle butonStyle = new GUIStyle();
@@ -532,6 +529,6 @@ public class MatchSummaryButtons : TouchLogic {
         labelStyle.font = (Font)francoisOneFont;
         labelStyle.fontSize = (int)(25 * ScreenInfo.GuiFontFactor);
         labelStyle.wordWrap = true;
-        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelTop), TextManager.Get("STADIUM_POPUP"), labelStyle);
+        GUI.Label(new Rect(margin, margin, rect.width - 2 * margin, labelHeight), TextManager.Get("STADIUM_POPUP"), labelStyle);
     }
 }

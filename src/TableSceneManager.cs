@@ -71,18 +71,18 @@ public class TableSceneManager : MonoBehaviour
 		
 		// This is scaled once here. Both tables then reuse the scaled size every frame.
 		fontSizeForTables = (int)(fontSizeForTables * ScreenInfo.GuiFontFactor);
-		foreach(Transform objectX in objectsToPosition)
+		foreach(Transform objectToPosition in objectsToPosition)
 		{
 			// Only x is stretched by WidthFactor, so layout widens with the screen while heights
 			// stay as placed. Start runs once, so the scaling is never applied twice.
-			Vector3 a = objectX.position; a.x *= ScreenInfo.WidthFactor; objectX.position = a;
+			Vector3 pos = objectToPosition.position; pos.x *= ScreenInfo.WidthFactor; objectToPosition.position = pos;
 		}
-		foreach(Transform objectX in new Transform[]{ topBar, bottomBar})
+		foreach(Transform bar in new Transform[]{ topBar, bottomBar})
 		{
 			// The bars are widened in both scale and position so they still cover the stretched
 			// width.
-			Vector3 b = objectX.transform.localScale;  b.x *= ScreenInfo.WidthFactor; objectX.transform.localScale = b;
-			Vector3 c = objectX.transform.position; c.x *= ScreenInfo.WidthFactor; objectX.transform.position = c;
+			Vector3 scale = bar.transform.localScale;  scale.x *= ScreenInfo.WidthFactor; bar.transform.localScale = scale;
+			Vector3 pos = bar.transform.position; pos.x *= ScreenInfo.WidthFactor; bar.transform.position = pos;
 		}
 		
 		//get screen positions of objects in Unity scene
@@ -278,25 +278,25 @@ public class TableSceneManager : MonoBehaviour
         GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.115f,ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.29f, ScreenInfo.GuiHeight * 0.05f), TextManager.Get("DRUŻYNA"), text);
         GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.42f,ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.11f, ScreenInfo.GuiHeight * 0.05f), TextManager.Get("PKT"), text);
 		
-		string key = "M";
-		string key2 = "W (3:2)";
-		string key3 = TextManager.Get("P (2:3)");
+		string firstColumnTitle = "M";
+		string secondColumnTitle = "W (3:2)";
+		string thirdColumnTitle = TextManager.Get("P (2:3)");
 		if(pointsTableSection == PointsTableSection.Sets)
 		{
-			key = TextManager.Get("WYG.");
-			key2 = TextManager.Get("PRZEG.");
-			key3 = "RATIO";
+			firstColumnTitle = TextManager.Get("WYG.");
+			secondColumnTitle = TextManager.Get("PRZEG.");
+			thirdColumnTitle = "RATIO";
 		}
 		else if(pointsTableSection == PointsTableSection.SmallPoints)
 		{
-			key = TextManager.Get("ZDOB.");
-			key2 = TextManager.Get("STR.");
-			key3 = "RATIO";
+			firstColumnTitle = TextManager.Get("ZDOB.");
+			secondColumnTitle = TextManager.Get("STR.");
+			thirdColumnTitle = "RATIO";
 		}
 
-		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.55f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.12f, ScreenInfo.GuiHeight * 0.05f), key, text);
-		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.681f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.16f, ScreenInfo.GuiHeight * 0.05f), key2, text);
-		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.84f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.16f, ScreenInfo.GuiHeight * 0.05f), key3, text);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.55f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.12f, ScreenInfo.GuiHeight * 0.05f), firstColumnTitle, text);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.681f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.16f, ScreenInfo.GuiHeight * 0.05f), secondColumnTitle, text);
+		GUI.Label(new Rect(ScreenInfo.GuiWidth * 0.84f, ScreenInfo.GuiHeight * 0.586f, ScreenInfo.GuiWidth * 0.16f, ScreenInfo.GuiHeight * 0.05f), thirdColumnTitle, text);
       
 		
 		//The CurrentGroup text area
@@ -585,14 +585,14 @@ public class TableSceneManager : MonoBehaviour
 				// The finger delta is rescaled by the ratio of frame time to touch time, so the
 				// scroll speed follows the frame rate rather than the touch sampling interval. The
 				// sign of the scroll follows deltaPosition.y unchanged.
-				float deviceToGuiScrollingMultiplyer = myTouch.deltaPosition.y * (Time.deltaTime / myTouch.deltaTime);
+				float scrollDelta = myTouch.deltaPosition.y * (Time.deltaTime / myTouch.deltaTime);
 				if (matchesTableRect.Contains(position))
 				{
-					matchesTableScrollPosition.y += deviceToGuiScrollingMultiplyer;
+					matchesTableScrollPosition.y += scrollDelta;
 				}
 				else if (pointsTableRect.Contains(position))
 				{
-					pointsTableScrollPosition.y += deviceToGuiScrollingMultiplyer;
+					pointsTableScrollPosition.y += scrollDelta;
 				}
 			} 
 		}
@@ -637,15 +637,15 @@ public class TableSceneManager : MonoBehaviour
 		float popupBorder = gameOverRect.height * 0.06f;
 		float btnWidth = gameOverRect.width * 0.4041f;
 		float btnHeight = btnWidth * 0.401f;
-		float popupRectHeight = gameOverRect.height - btnHeight - popupBorder;
-		float labelHeight = popupRectHeight - popupBorder;
+		float buttonY = gameOverRect.height - btnHeight - popupBorder;
+		float labelHeight = buttonY - popupBorder;
 		
 		GUIStyle tempStile = new GUIStyle();
 		tempStile.normal.background = (Texture2D)popUpYesBackground;
 		tempStile.active.background = (Texture2D)popUpYesPressedBackground;
 		// The two buttons share a size and sit side by side at mirrored offsets.
 		if (GUI.Button(
-			new Rect(gameOverRect.width * 0.53196f, popupRectHeight,btnWidth,btnHeight),
+			new Rect(gameOverRect.width * 0.53196f, buttonY,btnWidth,btnHeight),
 		    string.Empty,tempStile))
 		{
 			// YES clicked
@@ -658,7 +658,7 @@ public class TableSceneManager : MonoBehaviour
 		tempStile.normal.background = (Texture2D)popUpNoBackground;
 		tempStile.active.background = (Texture2D)popUpNoPressedBackground;
 		if (GUI.Button(
-			   new Rect(gameOverRect.width * 0.06392f, popupRectHeight,btnWidth,btnHeight),
+			   new Rect(gameOverRect.width * 0.06392f, buttonY,btnWidth,btnHeight),
 		       string.Empty, tempStile))
 		{
 			// The saved tournament is deleted before leaving, so quitting from here ends the

@@ -299,9 +299,7 @@ public class TeamManager : MonoBehaviour
         int playerPos = -1;
         // The clicked button's parent is named after its row index. A name that does not parse is
         // ignored.
-        bool posNoParse = Int32.TryParse(data.selectedObject.transform.parent.name, out playerPos);
-
-        if (posNoParse)
+        if (Int32.TryParse(data.selectedObject.transform.parent.name, out playerPos))
         {
             // Selection of two players to swap has finished. Do not proceed.
             if (!playersStats[playerPos].GetComponent<PlayerStats>().changeBtn.enabled)
@@ -534,13 +532,13 @@ public class TeamManager : MonoBehaviour
 
     public bool PlayerChangeIsAvailable(int playerPosition)
     {
-        int mPlayerKey = -1;
-        int rPlayerKey = -1;
+        int replacedPlayerPos = -1;
+        int pendingReplacedPlayerPos = -1;
         // Returns false when TryGetBySecond finds the player in completed or pending swaps, i.e.
         // they came on as a replacement.
-        bool pBool = this._team.playersAfterChanges.TryGetBySecond(playerPosition, out mPlayerKey);
-        bool ppBool = this._team.playersWaitingForChanges.TryGetBySecond(playerPosition, out rPlayerKey);
-        return !(pBool || ppBool);
+        bool cameOnInCompletedSwap = this._team.playersAfterChanges.TryGetBySecond(playerPosition, out replacedPlayerPos);
+        bool cameOnInPendingSwap = this._team.playersWaitingForChanges.TryGetBySecond(playerPosition, out pendingReplacedPlayerPos);
+        return !(cameOnInCompletedSwap || cameOnInPendingSwap);
     }
 
     //indentifing with position in int containers (arrays)
@@ -548,18 +546,16 @@ public class TeamManager : MonoBehaviour
     {
         // Returns the player this one replaced, checking completed swaps before pending ones, or
         // -1 if there is none.
-        int mPlayerKey = -1;
-        bool pBool = this._team.playersAfterChanges.TryGetBySecond(reservePlayerPosition, out mPlayerKey);
-        if (pBool)
+        int replacedPlayerPos = -1;
+        if (this._team.playersAfterChanges.TryGetBySecond(reservePlayerPosition, out replacedPlayerPos))
         {
-            return mPlayerKey;
+            return replacedPlayerPos;
         }
         else
         {
-            bool ppBool = this._team.playersWaitingForChanges.TryGetBySecond(reservePlayerPosition, out mPlayerKey);
-            if(ppBool)
+            if(this._team.playersWaitingForChanges.TryGetBySecond(reservePlayerPosition, out replacedPlayerPos))
             {
-                return mPlayerKey;
+                return replacedPlayerPos;
             }
         }
         return -1;
@@ -577,9 +573,9 @@ public class TeamManager : MonoBehaviour
 
         if (isReservePlayer)
         {
-            bool rpAfter = this._team.playersAfterChanges.FirstContainsKey(reservePlayerPos) || this._team.playersAfterChanges.FirstContainsValue(reservePlayerPos);
-            bool wpfc = this._team.playersWaitingForChanges.FirstContainsKey(reservePlayerPos) || this._team.playersWaitingForChanges.FirstContainsValue(reservePlayerPos);
-            return !(rpAfter || wpfc);
+            bool inCompletedSwap = this._team.playersAfterChanges.FirstContainsKey(reservePlayerPos) || this._team.playersAfterChanges.FirstContainsValue(reservePlayerPos);
+            bool inPendingSwap = this._team.playersWaitingForChanges.FirstContainsKey(reservePlayerPos) || this._team.playersWaitingForChanges.FirstContainsValue(reservePlayerPos);
+            return !(inCompletedSwap || inPendingSwap);
         }
         return false;
     }
@@ -587,9 +583,9 @@ public class TeamManager : MonoBehaviour
     public bool PlayerLock(int playerPosition)
     {
         // True while the player is on either side of a pending swap.
-        bool wpfc = this._team.playersWaitingForChanges.FirstContainsKey(playerPosition);
-        bool wpfc2 = this._team.playersWaitingForChanges.FirstContainsValue(playerPosition);
-        return wpfc || wpfc2;
+        bool isGoingOff = this._team.playersWaitingForChanges.FirstContainsKey(playerPosition);
+        bool isComingOn = this._team.playersWaitingForChanges.FirstContainsValue(playerPosition);
+        return isGoingOff || isComingOn;
     }
 
     /// <summary>
