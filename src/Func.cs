@@ -7,8 +7,7 @@ using System.Linq;
 public class Func : MonoBehaviour {
 
 	public static GameObject FindChild(GameObject pRoot, string pName) {
-		Transform tmp = pRoot.transform.Find(pName);
-		return tmp.gameObject;
+		return pRoot.transform.Find(pName).gameObject;
 	}
 
     /// <summary>

@@ -13,9 +13,9 @@ public class MatchLengthSceneManager : MonoBehaviour {
 	public Transform[] objectsToPosition;
 
 	private GUIStyle textStyle;
-    private GUIStyle s;
-    Texture2D t2;
-    Texture2D t3;
+    private GUIStyle buttonStyle;
+    Texture2D clearTexture;
+    Texture2D pressedTexture;
 
     UnityEngine.Object francoisOneFont;
 
@@ -47,13 +47,13 @@ public class MatchLengthSceneManager : MonoBehaviour {
         textStyle = new GUIStyle();
         // A 1x1 clear texture as the normal background keeps the buttons invisible; the grey 30%
         // alpha one shows only while a button is held.
-        t2 = new Texture2D(1, 1);
-        t2.SetPixel(0, 0, new Color(0, 0, 0, 0));
-        t2.Apply();
-        t3 = new Texture2D(1, 1);
-        t3.SetPixel(0, 0, new Color(0.2f, 0.2f, 0.2f, 0.3f));
-        t3.Apply();
-        s = new GUIStyle();
+        clearTexture = new Texture2D(1, 1);
+        clearTexture.SetPixel(0, 0, new Color(0, 0, 0, 0));
+        clearTexture.Apply();
+        pressedTexture = new Texture2D(1, 1);
+        pressedTexture.SetPixel(0, 0, new Color(0.2f, 0.2f, 0.2f, 0.3f));
+        pressedTexture.Apply();
+        buttonStyle = new GUIStyle();
 
         loadResources();
     }
@@ -103,20 +103,20 @@ public class MatchLengthSceneManager : MonoBehaviour {
         GUI.Label(new Rect(ScreenInfo.GuiWidth * .08f, labelY + labelHeight, ScreenInfo.GuiWidth * .84f, subLabelHeight), TextManager.Get("REALISTYCZNY_OPIS"), textStyle);
 
 
-        s.normal.background = t2;
-        s.active.background = t3;
+        buttonStyle.normal.background = clearTexture;
+        buttonStyle.active.background = pressedTexture;
         // Button bands start at 9.5%, 40% and 70.5% of the height, each 30% tall, under the labels
         // at 18%, 48% and 77.5%.
-        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.095f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, s))
+        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.095f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, buttonStyle))
         {
             // Short match: sets to 10 points, tie-break to 7.
             SetLength(10, 7);
         }
-        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.4f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, s))
+        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.4f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, buttonStyle))
         {
             SetLength(16, 10);
         }
-        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.705f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, s))
+        if (GUI.Button(new Rect(0, ScreenInfo.GuiHeight * 0.705f, ScreenInfo.GuiWidth, ScreenInfo.GuiHeight * 0.3f), string.Empty, buttonStyle))
         {
             SetLength(25, 15);
         }

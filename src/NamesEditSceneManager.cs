@@ -111,8 +111,7 @@ public class NamesEditSceneManager : MonoBehaviour
         // Set country text
 		countryText.text = teamsList [teamSelectedIndex].StateToDisplay ();
 		//Set flag
-		Sprite s = Resources.Load<Sprite>("Flags/"+teamsList[teamSelectedIndex].state);
-        flag.sprite = s;
+        flag.sprite = Resources.Load<Sprite>("Flags/"+teamsList[teamSelectedIndex].state);
     }
 	
 	public void InputClick(BaseEventData data)

@@ -51,12 +51,12 @@ public class Tutorial11 : TutorialState, EventListener
 	public virtual void OnEvent(EventName ev, object data){
 		switch (ev) {
 		case EventName.TUTORIAL_SCREEN_CLOSED_2:
-			if (director.GetCurrentTutorial() != (TutorialState)this)
+			if (director.GetCurrentTutorial() != this)
 				return;
 			break;
 
 		case EventName.TUTORIAL_SCREEN_CLOSED:
-			if (director.GetCurrentTutorial() != (TutorialState)this)
+			if (director.GetCurrentTutorial() != this)
 				return;
 
 			// Match logic and time scale are reset before the menu scene loads, so the menu does

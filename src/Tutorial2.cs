@@ -56,7 +56,7 @@ public class Tutorial2 : TutorialState, EventListener
 		Ball ball = OtherTeam.GetInstance ().ball;
 		switch (ev) {
 		case EventName.TUTORIAL_SCREEN_CLOSED:
-			if (director.GetCurrentTutorial() != (TutorialState)this)
+			if (director.GetCurrentTutorial() != this)
 				return;
 			
 			screen2shown = true;

@@ -59,7 +59,7 @@ public class Tutorial3 : TutorialState, EventListener
 		Ball ball = OtherTeam.GetInstance().ball;
 		switch (ev) {
 		case EventName.TUTORIAL_SCREEN_CLOSED:
-			if (director.GetCurrentTutorial() != (TutorialState)this)
+			if (director.GetCurrentTutorial() != this)
 				return;
 			
 			break;

@@ -80,13 +80,11 @@ public class Tutorial4 : TutorialState, EventListener {
 		case EventName.TARGET_SET:
 			// A target chosen before any crosshair was shown is ignored.
 			if(crosshairShown) {
-				var cont = OtherTeam.ContainsPoint(Crosshair.Target);
-				if(!cont) Reset();
+				if(!OtherTeam.ContainsPoint(Crosshair.Target)) Reset();
 			}
 			break;
 		case EventName.BALL_BOUNCED:
-			var b = ball.bounceSpot;
-			if(!OtherTeam.ContainsPoint(b.transform.position)) {
+			if(!OtherTeam.ContainsPoint(ball.bounceSpot.transform.position)) {
 				Reset();
 			} else {
 				director.SetTutorialState(new Tutorial5());

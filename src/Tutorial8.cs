@@ -177,19 +177,19 @@ public class Tutorial8 : TutorialState, EventListener
 		Ball.ModifyParams(true, 70f, 0.9f, OtherTeam.GetInstance().players[4].transform.position);
 		Ball.PlayerReadyToPlay(PlayerTeam.GetInstance().players[4]);
 		PlayerTeam.GetInstance().players[4].touched = true;
-		Player plrt = OtherTeam.GetInstance().players[4];
-		plrt.touched = true;
-		plrt.defenseModifier = 10f;
-		plrt.defenseTarget = OtherTeam.GetInstance().players[1].transform.position;
-		plrt.dontCalcShot = true;
+		Player receiver = OtherTeam.GetInstance().players[4];
+		receiver.touched = true;
+		receiver.defenseModifier = 10f;
+		receiver.defenseTarget = OtherTeam.GetInstance().players[1].transform.position;
+		receiver.dontCalcShot = true;
 		Ball.Play(false);
 
 		// Called after Play, this sets the parameters for the next shot, which goes to players[1].
 		Ball.ModifyParams(true, 70f, 0.9f, OtherTeam.GetInstance().players[1].transform.position);
-		Player plr = OtherTeam.GetInstance().players[1];
-		plr.touched = true;
-		plr.defenseModifier = 10f;
-		plr.defenseTarget = OtherTeam.GetInstance().players[1].transform.position;
-		plr.dontCalcShot = true;
+		Player setter = OtherTeam.GetInstance().players[1];
+		setter.touched = true;
+		setter.defenseModifier = 10f;
+		setter.defenseTarget = OtherTeam.GetInstance().players[1].transform.position;
+		setter.dontCalcShot = true;
 	}
 }
